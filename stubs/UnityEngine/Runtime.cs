@@ -160,6 +160,7 @@ namespace UnityEngine
 		public string error { get; private set; }
 		public bool isDone { get { return task.IsCompleted; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
+		public int size { get { return bytesDownloaded; } }
 		public int bytesDownloaded { get { return bytes == null ? 0 : bytes.Length; } }
 		public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
 
