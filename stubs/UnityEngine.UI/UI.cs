@@ -11,6 +11,11 @@ namespace UnityEngine.EventSystems
 	public class UIBehaviour : MonoBehaviour
 	{
 		public virtual bool IsActive() { return isActiveAndEnabled; }
+		protected virtual void Awake() { }
+		protected virtual void OnEnable() { }
+		protected virtual void Start() { }
+		protected virtual void OnDisable() { }
+		protected virtual void OnDestroy() { }
 	}
 
 	public class EventSystem : UIBehaviour
@@ -18,7 +23,7 @@ namespace UnityEngine.EventSystems
 		public static EventSystem current { get; set; }
 		public GameObject currentSelectedGameObject { get; private set; }
 		public void SetSelectedGameObject(GameObject go) { currentSelectedGameObject = go; }
-		protected virtual void OnEnable() { current = this; }
+		protected override void OnEnable() { current = this; }
 	}
 
 	public class BaseEventData { }
@@ -129,7 +134,7 @@ namespace UnityEngine.UI
 				onValueChanged.Invoke(value);
 			}
 		}
-		protected virtual void Awake() { if (_group != null && !_group.toggles.Contains(this)) _group.toggles.Add(this); }
+		protected override void Awake() { if (_group != null && !_group.toggles.Contains(this)) _group.toggles.Add(this); }
 		public bool Tap()
 		{
 			if (!IsActive() || !interactable) return false;
