@@ -177,6 +177,15 @@ namespace UniRx
 		public static T AddTo<T>(this T disposable, ICollection<IDisposable> container) where T : IDisposable { container.Add(disposable); return disposable; }
 	}
 
+	public class Subject<T> : IObserver<T>, IObservable<T>
+	{
+		readonly System.Reactive.Subjects.Subject<T> inner = new System.Reactive.Subjects.Subject<T>();
+		public void OnNext(T value) { inner.OnNext(value); }
+		public void OnError(Exception error) { inner.OnError(error); }
+		public void OnCompleted() { inner.OnCompleted(); }
+		public IDisposable Subscribe(IObserver<T> observer) { return inner.Subscribe(observer); }
+	}
+
 	public class WWWErrorException : Exception
 	{
 		public WWW WWW { get; private set; }

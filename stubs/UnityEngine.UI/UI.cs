@@ -94,6 +94,7 @@ namespace UnityEngine.UI
 		public Graphic targetGraphic;
 		public Transition transition = Transition.ColorTint;
 		public bool IsInteractable() { return interactable; }
+		public Animator animator { get { return GetComponent<Animator>() ?? gameObject.AddComponent<Animator>(); } }
 		public virtual void Select() { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
 	}
 
@@ -205,6 +206,8 @@ namespace UnityEngine.UI
 	public class ScrollRect : UIBehaviour
 	{
 		[Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+		public enum MovementType { Unrestricted, Elastic, Clamped }
+		public MovementType movementType = MovementType.Elastic;
 		public RectTransform content, viewport;
 		public bool horizontal, vertical = true;
 		public Vector2 velocity;

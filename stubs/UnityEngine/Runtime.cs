@@ -202,8 +202,38 @@ namespace UnityEngine
 	public class AssetBundle : Object
 	{
 		public T LoadAsset<T>(string name) where T : Object { return null; }
+		public bool Contains(string name) { return false; }
+		public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
+		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { var r = new AssetBundleRequest(); r.Complete(); return r; }
+		public AssetBundleRequest LoadAllAssetsAsync<T>() where T : Object { var r = new AssetBundleRequest(); r.Complete(); return r; }
 		public void Unload(bool all) { }
 	}
+
+	public class AssetBundleRequest : AsyncOperation
+	{
+		public Object asset;
+		public Object[] allAssets = new Object[0];
+	}
+
+	public static class SystemInfo
+	{
+		public static string operatingSystem { get { return System.Environment.OSVersion.ToString(); } }
+		public static string deviceModel { get { return System.Environment.MachineName; } }
+	}
+
+	public static class LayerMask
+	{
+		static readonly List<string> layers = new List<string> { "Default" };
+		public static int NameToLayer(string layerName)
+		{
+			if (!layers.Contains(layerName)) layers.Add(layerName);
+			return layers.IndexOf(layerName);
+		}
+	}
+
+	/// <summary>No drawing: the renderer only keeps its material.</summary>
+	public class Renderer : Component { public Material material = new Material(); }
+	public class ParticleSystem : Component { }
 
 	/// <summary>Blank placeholder: no pixels are kept.</summary>
 	public class Texture : Object
@@ -232,7 +262,7 @@ namespace UnityEngine
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name }; }
 	}
 
-	public class Material : Object { public Color color = Color.white; }
+	public class Material : Object { public Color color = Color.white; public Shader shader = new Shader(); }
 	public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
 	public class Font : Object { }
 	public class AudioClip : Object { public float length; }
@@ -268,6 +298,25 @@ namespace UnityEngine
 		public void Play(string stateName) { Played.Add(stateName); }
 		public void Play(string stateName, int layer, float normalizedTime = 0) { Played.Add(stateName); }
 		public void Rebind() { }
+		readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+		/// <summary>The behaviour the controller's state machine would hold, created on first ask.</summary>
+		public T GetBehaviour<T>() where T : StateMachineBehaviour, new()
+		{
+			var behaviour = behaviours.OfType<T>().FirstOrDefault();
+			if (behaviour == null) { behaviour = new T(); behaviours.Add(behaviour); }
+			return behaviour;
+		}
+	}
+
+	public struct AnimatorStateInfo
+	{
+		public string fullPath;
+		public bool IsName(string name) { return fullPath == name; }
+	}
+
+	public class StateMachineBehaviour : Object
+	{
+		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 	}
 
 	public class AudioSource : Behaviour
