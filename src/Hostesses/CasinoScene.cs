@@ -20,6 +20,7 @@ using Live2D.Cubism.Rendering;
 using Live2D.Cubism.Framework.Expression;
 using JALRERA.Manager;
 using JALRERA.UI;
+using JALRERA.Utility;
 
 
 namespace JALRERA.Hostesses

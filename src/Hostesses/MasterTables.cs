@@ -29,8 +29,9 @@ namespace JALRERA.Hostesses
 
         public Color Color()
         {
-            Color color;
-            return ColorUtility.TryParseHtmlString(ColorCode, out color) ? color : UnityEngine.Color.white;
+            // ColorCode is "#RRGGBB".
+            int rgb = Convert.ToInt32(ColorCode.TrimStart('#'), 16);
+            return new Color((rgb >> 16 & 255) / 255f, (rgb >> 8 & 255) / 255f, (rgb & 255) / 255f);
         }
         public bool IsSelected() { return DataManager.SaveData.CurrentCastID == ID; }
         public void Select() { DataManager.SaveData.CurrentCastID = ID; }

@@ -48,11 +48,11 @@ namespace JALRERA.Manager
 	public enum TutorialIndex
 	{
 		Introduction,
+		CabaretNotification,
 		Cabaret_Rui,
 		Cabaret_Suzuka,
 		Cabaret_Hana,
 		Cabaret_Shizuku,
-		CabaretNotification,
 		Complete,
 	}
 

@@ -40,7 +40,7 @@ namespace JALRERA.Utility
 		/// <summary>Fills this instance's public properties from the stored JSON.</summary>
 		public void Load()
 		{
-			var loaded = JsonMapper.ToObject(GetType(), File.ReadAllText(FilePath));
+			var loaded = JsonMapper.ToObject(File.ReadAllText(FilePath), GetType());
 			foreach (var property in GetType().GetProperties())
 			{
 				if (property.CanWrite && property.CanRead) property.SetValue(this, property.GetValue(loaded));
