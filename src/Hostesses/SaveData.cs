@@ -30,11 +30,11 @@ namespace JALRERA.Hostesses
 	[Serializable]
 	public class SaveData : SaveDataBase
 	{
-		public const int MaxCabaretClubTicket = 3;
-		public const int GachaTicketCost = 1;
-		public const int GachaDiaCost = 5;
-		public const int SlotRotateLimit = 100;
-		public const int MovieRewardPerDay = 3;
+		public static int MaxCabaretClubTicket { get { return 3; } }
+		public static int GachaTicketCost { get { return 1; } }
+		public static int GachaDiaCost { get { return 5; } }
+		public static int SlotRotateLimit { get { return 100; } }
+		public static int MovieRewardPerDay { get { return 3; } }
 
 		public int Money { get; set; } = 1000;
 		public int Dia { get; set; }
@@ -42,7 +42,7 @@ namespace JALRERA.Hostesses
 		public string Name { get; set; } = string.Empty;
 		public TutorialIndex TutorialIndex { get; set; }
 		public TutorialSubIndex TutorialSubIndex { get; set; }
-		public int CabaretClubTicket { get; set; } = MaxCabaretClubTicket;
+		public int CabaretClubTicket { get; set; } = 3;
 		public string CurrentCastID { get; set; } = "ID_1";
 		public Dictionary<string, int> HoldItems { get; set; } = new Dictionary<string, int>();
 		public Dictionary<string, int> HoldPresents { get; set; } = new Dictionary<string, int>();

@@ -1,0 +1,118 @@
+using System;
+using System.IO;
+using System.Linq;
+using JALRERA.Hostesses;
+using JALRERA.Manager;
+using UnityEngine;
+using Xunit;
+
+namespace JALRERA.Tests
+{
+	/// <summary>The save-data and master-data rules the jobs rest on, on a fresh save per test.</summary>
+	[Collection("engine")]
+	public class DataRulesTests
+	{
+		static readonly DataManager Manager = new GameObject("DataManager").AddComponent<DataManager>();
+
+		public DataRulesTests()
+		{
+			Assert.NotNull(Manager);
+			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+			DataManager.PreLoad();
+			DataManager.LoadSaveData();
+			DataManager.MasterData.Items = new Items("{\"ItemsRow\":[{\"ID\":\"ID_5\",\"Name\":\"Gacha ticket\",\"Value\":1,\"Dia\":3}]}");
+			DataManager.MasterData.LoginBonus = new LoginBonus("{\"LoginBonusRow\":[{\"ID\":\"ID_1\",\"Days\":1,\"ItemID\":\"ID_5\",\"Value\":1},{\"ID\":\"ID_2\",\"Days\":2,\"ItemID\":\"ID_5\",\"Value\":2}]}");
+		}
+
+		[Fact]
+		public void PaymentsTheBalanceCannotCoverFailAndChangeNothing()
+		{
+			var save = DataManager.SaveData;
+			save.Money = 100;
+			Assert.False(save.MoneyPayment(101));
+			Assert.Equal(100, save.Money);
+			Assert.True(save.MoneyPayment(100));
+			Assert.Equal(0, save.Money);
+
+			save.Dia = 2;
+			var ticket = Items.GetRow(ItemID.GachaTicket);
+			Assert.False(ticket.Purchase());
+			Assert.Equal(0, ticket.Count());
+			Assert.Equal(2, save.Dia);
+			Assert.False(save.PlayGacha(false));
+		}
+
+		[Fact]
+		public void BonusesAreGivenOnceADay()
+		{
+			var save = DataManager.SaveData;
+			bool reward = false;
+			save.ProvideDailyBonus(r => reward = r);
+			Assert.True(reward);
+			save.ProvideDailyBonus(r => reward = r);
+			Assert.False(reward);
+
+			int day = -1;
+			save.ProvideLoginBonus(d => day = d);
+			Assert.Equal(1, day);
+			save.ProvideLoginBonus(d => day = d);
+			Assert.Equal(0, day);
+
+			// the day after the last login-bonus day starts again at day 1
+			save.LastLoginDate = "yesterday";
+			save.CurrentLoginDay = 2;
+			save.ProvideLoginBonus(d => day = d);
+			Assert.Equal(1, day);
+		}
+
+		[Fact]
+		public void SlotRotationsStopAtTheDailyLimitUntilTheOneExtension()
+		{
+			var save = DataManager.SaveData;
+			const string today = "2026/12/25";
+			for (int i = 0; i < SaveData.SlotRotateLimit; i++) save.SlotRotateCountUp(today);
+			Assert.True(save.IsSlotTodayRotateLimitOver(today));
+			Assert.False(save.IsSlotLimitOverToday(today));
+
+			save.SlotLimitOverToday(today);
+			Assert.Equal(SaveData.SlotRotateLimit, save.SlotTodayRemainingRotateCount(today));
+			Assert.True(save.IsSlotLimitOverToday(today));
+
+			// a new day starts from a full count
+			Assert.Equal(SaveData.SlotRotateLimit, save.SlotTodayRemainingRotateCount("2026/12/26"));
+		}
+
+		[Fact]
+		public void CharacterLevelStopsAtTen()
+		{
+			var data = new CharacterData("ID_1");
+			Assert.Equal(9, Enumerable.Range(0, 12).Count(_ => data.LevelUP()));
+			Assert.Equal(10, data.Level);
+		}
+
+		[Fact]
+		public void AvatarListPutsPurchasedAvatarsLast()
+		{
+			DataManager.MasterData.Presents = new Presents("{\"PresentsRow\":[{\"ID\":\"ID_1\",\"IsAvatar\":true},{\"ID\":\"ID_2\",\"IsAvatar\":true},{\"ID\":\"ID_3\",\"IsAvatar\":false}]}");
+			DataManager.MasterData.CastAvatars = new CastAvatars("{\"CastAvatarsRow\":[{\"ID\":\"A1\",\"PresentID\":\"ID_1\",\"Type\":\"Dress\"},{\"ID\":\"A2\",\"PresentID\":\"ID_2\",\"Type\":\"Dress\"}]}");
+			CastAvatars.GetRowFromPresentID("ID_1").Purcharse("ID_1");
+
+			Assert.Equal(new[] { "ID_2", "ID_1" }, Presents.AvatarRows("ID_1", true).Select(row => row.ID));
+			Assert.Equal(new[] { "ID_1" }, Presents.PurcharedNonReleasedAvatarRows("ID_1").Select(row => row.ID));
+		}
+
+		[Fact]
+		public void SaveDataSurvivesARestart()
+		{
+			DataManager.SaveData.ChangeName("Player");
+			DataManager.SaveData.Money = 4321;
+			DataManager.SaveData.HoldItems["ID_5"] = 3;
+			DataManager.SaveData.Save();
+
+			DataManager.LoadSaveData();
+			Assert.Equal("Player", DataManager.SaveData.Name);
+			Assert.Equal(4321, DataManager.SaveData.Money);
+			Assert.Equal(3, DataManager.SaveData.HoldItems["ID_5"]);
+		}
+	}
+}
