@@ -95,6 +95,8 @@ namespace UnityEngine
 		bool _active = true;
 		internal Scene scene;
 		public string tag = "Untagged";
+		/// <summary>A prefab kept inactive by the host: its copies start active.</summary>
+		public bool isPrefab;
 		public int layer;
 
 		public GameObject() : this("New Game Object") { }
@@ -236,7 +238,7 @@ namespace UnityEngine
 			var map = new Dictionary<object, object> { { this, copy }, { transform, copy.transform } };
 			CloneInto(copy, map);
 			FixReferences(copy, map);
-			copy._active = _active;
+			copy._active = _active || isPrefab;
 			if (copy.activeInHierarchy) copy.PropagateActive(true);
 			return copy;
 		}

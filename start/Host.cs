@@ -1,0 +1,167 @@
+/*
+ * The engine's part: builds the resident objects, scenes and prefabs from their classes (as the
+ * engine would load them from scene and prefab files), runs the frame loop and the local server.
+ * Each serialized component field gets a blank child carrying that component; list sizes, prefab
+ * fields, extra scene objects and editor-wired buttons come from layout.json.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using LitJson;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+public class Host
+{
+	static readonly Assembly GameAssembly = typeof(JALRERA.Manager.UIManager).Assembly;
+	readonly JsonData _layout;
+	readonly Dictionary<string, GameObject> _prefabs = new Dictionary<string, GameObject>();
+	public LocalServer Server { get; private set; }
+
+	public Host(string layoutPath, string dataFolder)
+	{
+		_layout = JsonMapper.ToObject(File.ReadAllText(layoutPath));
+		Server = new LocalServer(dataFolder);
+		Environment.SetEnvironmentVariable("APP_DOMAIN", Server.Url);
+		SceneManager.Builder = BuildScene;
+		Resources.Loader = Load;
+	}
+
+	/// <summary>Creates the resident managers, then loads the first scene.</summary>
+	public void Start()
+	{
+		foreach (JsonData name in _layout["resident"])
+		{
+			var go = Build(FindType((string)name), (string)name);
+			Object.DontDestroyOnLoad(go);
+		}
+		SceneManager.LoadScene("Initalize");
+		Frame.Step();
+	}
+
+	static Type FindType(string name)
+	{
+		return GameAssembly.GetTypes().Concat(typeof(LocalServer).Assembly.GetTypes())
+			.FirstOrDefault(t => t.FullName == name || t.Name == name);
+	}
+
+	string Lookup(string section, string key)
+	{
+		return _layout[section].ContainsKey(key) ? (string)_layout[section][key] : null;
+	}
+
+	void BuildScene(string sceneName)
+	{
+		string mapped = Lookup("scenes", sceneName.Split('_')[0]) ?? sceneName + "Scene";
+		var root = Build(FindType(mapped), sceneName);
+		if (_layout["sceneObjects"].ContainsKey(sceneName.Split('_')[0]))
+			foreach (JsonData extra in _layout["sceneObjects"][sceneName.Split('_')[0]])
+				Build(FindType((string)extra), (string)extra).transform.SetParent(root.transform, false);
+	}
+
+	Object Load(string path, Type type)
+	{
+		if (typeof(Texture).IsAssignableFrom(type) || type == typeof(Object)) return new Texture2D(1, 1);
+		if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+		if (type != typeof(GameObject)) return null;
+		string name = path.Split('/').Last();
+		return Prefab(Lookup("prefabs", name) ?? name);
+	}
+
+	GameObject Prefab(string className)
+	{
+		GameObject prefab;
+		if (!_prefabs.TryGetValue(className, out prefab))
+		{
+			var type = FindType(className);
+			if (type == null) return null;
+			prefab = new GameObject(type.Name);
+			prefab.AddComponent<RectTransform>();
+			prefab.SetActive(false);
+			prefab.isPrefab = true;
+			Object.DontDestroyOnLoad(prefab);
+			Fill(prefab.AddComponent(type), new List<Type>());
+			_prefabs[className] = prefab;
+		}
+		return prefab;
+	}
+
+	/// <summary>An object carrying the class, its serialized fields filled; it wakes once filled.</summary>
+	public GameObject Build(Type type, string name)
+	{
+		var go = new GameObject(name);
+		go.AddComponent<RectTransform>();
+		go.SetActive(false);
+		if (type != null) Fill(go.AddComponent(type), new List<Type>());
+		go.SetActive(true);
+		return go;
+	}
+
+	void Fill(Component component, List<Type> path)
+	{
+		if (path.Count > 8) return;
+		path = path.Concat(new[] { component.GetType() }).ToList();
+		for (var t = component.GetType(); t != null && t.Assembly != typeof(Component).Assembly && t != typeof(MonoBehaviour); t = t.BaseType)
+		{
+			foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) continue;
+				if (field.GetValue(component) != null && !(field.GetValue(component) is IList)) continue;
+				string key = t.Name + "." + field.Name;
+				object value = Value(component, field.FieldType, field.Name, key, path);
+				if (value != null) field.SetValue(component, value);
+			}
+		}
+	}
+
+	object Value(Component owner, Type type, string name, string key, List<Type> path)
+	{
+		string prefab = Lookup("prefabFields", key);
+		if (prefab != null) return Prefab(prefab);
+		if (type == typeof(Texture) || type == typeof(Texture2D) || type == typeof(Sprite)) return Load(name, type);
+		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) || type.IsArray)
+		{
+			Type item = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+			int count = _layout["counts"].ContainsKey(key) ? (int)_layout["counts"][key] : 0;
+			var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(item));
+			for (int i = 0; i < count; i++) list.Add(Value(owner, item, name + i, key + "[]", path));
+			if (!type.IsArray) return list;
+			var array = Array.CreateInstance(item, count);
+			list.CopyTo(array, 0);
+			return array;
+		}
+		if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+		{
+			var child = new GameObject(name);
+			child.AddComponent<RectTransform>();
+			child.transform.SetParent(owner.transform, false);
+			if (type == typeof(GameObject)) return child;
+			if (typeof(Transform).IsAssignableFrom(type)) return child.transform;
+			if (type.IsAbstract) return null;
+			var component = child.AddComponent(type);
+			if (!path.Contains(type)) Fill(component, path);
+			return component;
+		}
+		return null;
+	}
+
+	/// <summary>Wires the buttons the editor wires: object name to a method of a scene class.</summary>
+	public void WireButtons()
+	{
+		foreach (var button in Object.FindObjectsOfType<Button>())
+		{
+			string wiring = Lookup("buttons", button.name);
+			if (wiring == null || button.onClick.GetPersistentEventCount() > 0) continue;
+			var parts = wiring.Split(':');
+			var target = Object.FindObjectOfType(FindType(parts[0]));
+			if (target == null) continue;
+			var method = target.GetType().GetMethod(parts[1]);
+			button.onClick.AddPersistentListener(_ => method.Invoke(target, parts.Length > 2 ? new object[] { parts[2] } : new object[0]));
+		}
+	}
+}
