@@ -139,7 +139,9 @@ public class Host
 		{
 			var child = new GameObject(name);
 			child.AddComponent<RectTransform>();
-			child.transform.SetParent(owner.transform, false);
+			// views are laid out beside their owner, not inside it
+			bool sibling = typeof(Utage.UguiView).IsAssignableFrom(type) && owner.transform.parent != null;
+			child.transform.SetParent(sibling ? owner.transform.parent : owner.transform, false);
 			if (type == typeof(GameObject)) return child;
 			if (typeof(Transform).IsAssignableFrom(type)) return child.transform;
 			if (type.IsAbstract) return null;
@@ -158,7 +160,10 @@ public class Host
 			string wiring = Lookup("buttons", button.name);
 			if (wiring == null || button.onClick.GetPersistentEventCount() > 0) continue;
 			var parts = wiring.Split(':');
-			var target = Object.FindObjectOfType(FindType(parts[0]));
+			var type = FindType(parts[0]);
+			Object target = null;
+			for (var t = button.transform; t != null && target == null; t = t.parent) target = t.GetComponent(type);
+			if (target == null) target = Object.FindObjectOfType(type);
 			if (target == null) continue;
 			var method = target.GetType().GetMethod(parts[1]);
 			button.onClick.AddPersistentListener(_ => method.Invoke(target, parts.Length > 2 ? new object[] { parts[2] } : new object[0]));

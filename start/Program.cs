@@ -29,16 +29,17 @@ public static class Program
 			{
 				case "screen": Screen(); break;
 				case "tap": Console.WriteLine(Tap(line.Trim().Substring(4)) ? "tapped" : "no such active button or toggle"); Run(host, 2f); break;
-				case "type": Console.WriteLine(Type(words[1], words.Length > 2 ? words[2] : "") ? "typed" : "no such input field"); break;
+				case "type": Console.WriteLine(Type(words[1], words.Length > 2 ? words[2] : "") ? "typed" : "no such input field"); Run(host, 0.5f); break;
 				case "back": Input.Press(KeyCode.Escape); Run(host, 1f); break;
 				case "pause": Frame.Pause(true); Run(host, 0.1f); break;
 				case "resume": Frame.Pause(false); Run(host, 0.1f); break;
 				case "frames": for (int i = int.Parse(words[1]); i > 0; i--) Frame.Step(); host.WireButtons(); break;
 				case "wait": Run(host, float.Parse(words[1])); break;
-				case "quit": host.Server.Dispose(); return;
+				case "quit": Frame.Quit(); host.Server.Dispose(); return;
 				default: Console.WriteLine(Help); break;
 			}
 		}
+		Frame.Quit();
 		host.Server.Dispose();
 	}
 
@@ -69,6 +70,8 @@ public static class Program
 
 	static void Screen()
 	{
+		var scenes = Enumerable.Range(0, UnityEngine.SceneManagement.SceneManager.sceneCount).Select(i => UnityEngine.SceneManagement.SceneManager.GetSceneAt(i).name);
+		Console.WriteLine("scenes: " + string.Join(", ", scenes));
 		foreach (var dialog in UnityEngine.Object.FindObjectsOfType<JALRERA.UI.Dialog>()) Console.WriteLine("dialog: " + PathOf(dialog.transform));
 		foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
 			Console.WriteLine("text   " + PathOf(text.transform) + ": " + text.text.Replace("\n", " "));

@@ -483,6 +483,12 @@ namespace UnityEngine
 			for (float t = 0; t < seconds; t += dt) Step(dt);
 		}
 
+		/// <summary>Sends OnApplicationQuit to every running behaviour.</summary>
+		public static void Quit()
+		{
+			foreach (var mb in behaviours.ToArray()) mb.Call("OnApplicationQuit");
+		}
+
 		/// <summary>Sends OnApplicationPause to every running behaviour.</summary>
 		public static void Pause(bool paused)
 		{

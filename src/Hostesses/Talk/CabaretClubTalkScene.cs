@@ -136,14 +136,12 @@ namespace JALRERA.Hostesses.Talk
 			Open();
 			if (!DataManager.SaveData.IsRegister())
 			{
-				Dialog dialog = Dialog.Create(DialogStyle.InputField, "名前を入力してください。");
-				dialog.SetButtonYes("OK", () =>
+				Dialog.Create(DialogStyle.InputField, "名前を入力してください。", name =>
 				{
-					DataManager.SaveData.ChangeName(dialog.InputFieldText);
+					DataManager.SaveData.ChangeName((string)name);
 					UIManager.Header.Show(true);
 					OpenChapter();
-				});
-				dialog.Show();
+				}).Show();
 				return;
 			}
 			PlayScenario("Tutorial_" + TutorialManager.Index.ToString("G"), () =>
@@ -157,7 +155,8 @@ namespace JALRERA.Hostesses.Talk
 				{
 					TutorialManager.SubIndex = TutorialSubIndex.CabaretMenuStart;
 					Close();
-					FinishTalk();
+					SoundManager.PlayBGM("Home", 0.9f);
+					UIManager.LoadScene("Home", false, 0f);
 				}
 				else
 				{
