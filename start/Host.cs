@@ -62,6 +62,13 @@ public class Host
 		if (_layout["sceneObjects"].ContainsKey(sceneName.Split('_')[0]))
 			foreach (JsonData extra in _layout["sceneObjects"][sceneName.Split('_')[0]])
 				Build(FindType((string)extra), (string)extra).transform.SetParent(root.transform, false);
+		if (_layout["sceneButtons"].ContainsKey(sceneName))
+			foreach (string name in _layout["sceneButtons"][sceneName].Keys)
+			{
+				var button = new GameObject(name).AddComponent<Button>();
+				button.transform.SetParent(root.transform, false);
+				Wire(button, (string)_layout["sceneButtons"][sceneName][name]);
+			}
 	}
 
 	Object Load(string path, Type type)
@@ -122,14 +129,17 @@ public class Host
 	object Value(Component owner, Type type, string name, string key, List<Type> path)
 	{
 		string prefab = Lookup("prefabFields", key);
-		if (prefab != null) return Prefab(prefab);
+		if (prefab != null) return type == typeof(GameObject) ? (object)Prefab(prefab) : Prefab(prefab).GetComponent(type);
 		if (type == typeof(Texture) || type == typeof(Texture2D) || type == typeof(Sprite)) return Load(name, type);
 		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) || type.IsArray)
 		{
 			Type item = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
 			int count = _layout["counts"].ContainsKey(key) ? (int)_layout["counts"][key] : 0;
 			var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(item));
-			for (int i = 0; i < count; i++) list.Add(Value(owner, item, name + i, key + "[]", path));
+			if (item.IsEnum && _layout["values"].ContainsKey(key))
+				foreach (JsonData v in _layout["values"][key]) list.Add(Enum.Parse(item, (string)v));
+			else
+				for (int i = 0; i < count; i++) list.Add(Value(owner, item, name + i, key + "[]", path));
 			if (!type.IsArray) return list;
 			var array = Array.CreateInstance(item, count);
 			list.CopyTo(array, 0);
@@ -146,6 +156,8 @@ public class Host
 			if (typeof(Transform).IsAssignableFrom(type)) return child.transform;
 			if (type.IsAbstract) return null;
 			var component = child.AddComponent(type);
+			if (_layout["components"].ContainsKey(key))
+				foreach (JsonData extra in _layout["components"][key]) child.AddComponent(FindType((string)extra));
 			if (!path.Contains(type)) Fill(component, path);
 			return component;
 		}
@@ -159,12 +171,19 @@ public class Host
 		{
 			string wiring = Lookup("buttons", button.name);
 			if (wiring == null || button.onClick.GetPersistentEventCount() > 0) continue;
+			Wire(button, wiring);
+		}
+	}
+
+	void Wire(Button button, string wiring)
+	{
+		{
 			var parts = wiring.Split(':');
 			var type = FindType(parts[0]);
 			Object target = null;
 			for (var t = button.transform; t != null && target == null; t = t.parent) target = t.GetComponent(type);
 			if (target == null) target = Object.FindObjectOfType(type);
-			if (target == null) continue;
+			if (target == null) return;
 			var method = target.GetType().GetMethod(parts[1]);
 			button.onClick.AddPersistentListener(_ => method.Invoke(target, parts.Length > 2 ? new object[] { parts[2] } : new object[0]));
 		}

@@ -391,7 +391,10 @@ namespace UnityEngine
 				methods[key] = m;
 			}
 			if (m == null) return false;
-			var r = m.Invoke(this, args);
+			object r;
+			// as the engine does, an exception in a message is logged and the frame goes on
+			try { r = m.Invoke(this, args); }
+			catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); return true; }
 			if (r is IEnumerator e) StartCoroutine(e);
 			return true;
 		}
