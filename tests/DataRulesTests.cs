@@ -12,16 +12,10 @@ namespace JALRERA.Tests
 	[Collection("engine")]
 	public class DataRulesTests
 	{
-		static readonly DataManager Manager = new GameObject("DataManager").AddComponent<DataManager>();
-
-		public DataRulesTests()
+		public DataRulesTests(EngineFixture game)
 		{
-			Assert.NotNull(Manager);
-			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-			DataManager.PreLoad();
+			EngineFixture.NewDataPath();
 			DataManager.LoadSaveData();
-			DataManager.MasterData.Items = new Items("{\"ItemsRow\":[{\"ID\":\"ID_5\",\"Name\":\"Gacha ticket\",\"Value\":1,\"Dia\":3}]}");
-			DataManager.MasterData.LoginBonus = new LoginBonus("{\"LoginBonusRow\":[{\"ID\":\"ID_1\",\"Days\":1,\"ItemID\":\"ID_5\",\"Value\":1},{\"ID\":\"ID_2\",\"Days\":2,\"ItemID\":\"ID_5\",\"Value\":2}]}");
 		}
 
 		[Fact]
@@ -34,11 +28,11 @@ namespace JALRERA.Tests
 			Assert.True(save.MoneyPayment(100));
 			Assert.Equal(0, save.Money);
 
-			save.Dia = 2;
+			save.Dia = 1;
 			var ticket = Items.GetRow(ItemID.GachaTicket);
 			Assert.False(ticket.Purchase());
 			Assert.Equal(0, ticket.Count());
-			Assert.Equal(2, save.Dia);
+			Assert.Equal(1, save.Dia);
 			Assert.False(save.PlayGacha(false));
 		}
 
@@ -60,7 +54,7 @@ namespace JALRERA.Tests
 
 			// the day after the last login-bonus day starts again at day 1
 			save.LastLoginDate = "yesterday";
-			save.CurrentLoginDay = 2;
+			save.CurrentLoginDay = 7;
 			save.ProvideLoginBonus(d => day = d);
 			Assert.Equal(1, day);
 		}
@@ -93,12 +87,10 @@ namespace JALRERA.Tests
 		[Fact]
 		public void AvatarListPutsPurchasedAvatarsLast()
 		{
-			DataManager.MasterData.Presents = new Presents("{\"PresentsRow\":[{\"ID\":\"ID_1\",\"IsAvatar\":true},{\"ID\":\"ID_2\",\"IsAvatar\":true},{\"ID\":\"ID_3\",\"IsAvatar\":false}]}");
-			DataManager.MasterData.CastAvatars = new CastAvatars("{\"CastAvatarsRow\":[{\"ID\":\"A1\",\"PresentID\":\"ID_1\",\"Type\":\"Dress\"},{\"ID\":\"A2\",\"PresentID\":\"ID_2\",\"Type\":\"Dress\"}]}");
-			CastAvatars.GetRowFromPresentID("ID_1").Purcharse("ID_1");
+			CastAvatars.GetRowFromPresentID("ID_11").Purcharse("ID_1");
 
-			Assert.Equal(new[] { "ID_2", "ID_1" }, Presents.AvatarRows("ID_1", true).Select(row => row.ID));
-			Assert.Equal(new[] { "ID_1" }, Presents.PurcharedNonReleasedAvatarRows("ID_1").Select(row => row.ID));
+			Assert.Equal(new[] { "ID_12", "ID_13", "ID_14", "ID_11" }, Presents.AvatarRows("ID_1", true).Select(row => row.ID));
+			Assert.Equal(new[] { "ID_11" }, Presents.PurcharedNonReleasedAvatarRows("ID_1").Select(row => row.ID));
 		}
 
 		[Fact]

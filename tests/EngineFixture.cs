@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace JALRERA.Tests
+{
+	/// <summary>The game started once as the start program starts it, on a fresh data folder.</summary>
+	public class EngineFixture : IDisposable
+	{
+		public readonly Host Host;
+		public readonly string FirstDataPath;
+
+		public EngineFixture()
+		{
+			Debug.Output = null;
+			FirstDataPath = NewDataPath();
+			Host = new Host(Find("start/layout.json"), Find("data"));
+			Host.Start();
+			RunUntil(() => Active<Button>("_btnStart") != null, 30f);
+		}
+
+		public static string NewDataPath()
+		{
+			return Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		}
+
+		static string Find(string relative)
+		{
+			for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+				if (File.Exists(Path.Combine(d.FullName, relative)) || Directory.Exists(Path.Combine(d.FullName, relative))) return Path.Combine(d.FullName, relative);
+			throw new FileNotFoundException(relative);
+		}
+
+		public void Run(float seconds)
+		{
+			for (float t = 0; t < seconds; t += 1f / 30f)
+			{
+				Frame.Step();
+				Host.WireButtons();
+				System.Threading.Thread.Sleep(1);
+			}
+		}
+
+		/// <summary>Runs frames until done, for at most the game time, giving the network real time.</summary>
+		public void RunUntil(Func<bool> done, float seconds)
+		{
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			for (float t = 0; !done() && (t < seconds || clock.Elapsed.TotalSeconds < 20); t += 0.1f)
+			{
+				Run(0.1f);
+				if (t >= seconds) System.Threading.Thread.Sleep(20);
+			}
+		}
+
+		public static T Active<T>(string name) where T : Component
+		{
+			return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
+		}
+
+		public void Tap(string name)
+		{
+			Assert.True(Active<Button>(name)?.Tap(), "button " + name);
+			Run(2f);
+		}
+
+		public void Type(string name, string text)
+		{
+			Active<InputField>(name).text = text;
+			Run(0.5f);
+		}
+
+		public static string[] Scenes()
+		{
+			return Enumerable.Range(0, UnityEngine.SceneManagement.SceneManager.sceneCount).Select(i => UnityEngine.SceneManagement.SceneManager.GetSceneAt(i).name).ToArray();
+		}
+
+		public void Dispose() { Host.Server.Dispose(); }
+	}
+
+	[CollectionDefinition("engine")]
+	public class EngineCollection : ICollectionFixture<EngineFixture> { }
+}
