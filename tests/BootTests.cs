@@ -21,6 +21,8 @@ namespace JALRERA.Tests
 
 			EngineFixture.NewDataPath();
 			DataManager.LoadSaveData();
+			UIManager.LoadScene("Initalize", false, 0f);
+			_game.RunUntil(() => EngineFixture.Active<UnityEngine.UI.Button>("_btnStart") != null, 30f);
 			_game.Tap("_btnStart");
 			Assert.Equal(new[] { "Introduction" }, EngineFixture.Scenes());
 			_game.Type("inputField", "Taro");
