@@ -19,8 +19,7 @@ namespace JALRERA.Tests
 			Assert.Equal("1", DataManager.MasterData.Version);
 			Assert.All(MasterData.DeployMembers(), name => Assert.NotNull(typeof(MasterData).GetField(name).GetValue(DataManager.MasterData)));
 
-			EngineFixture.NewDataPath();
-			DataManager.LoadSaveData();
+			EngineFixture.NewPlayer();
 			UIManager.LoadScene("Initalize", false, 0f);
 			_game.RunUntil(() => EngineFixture.Active<UnityEngine.UI.Button>("_btnStart") != null, 30f);
 			_game.Tap("_btnStart");

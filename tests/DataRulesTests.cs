@@ -14,8 +14,7 @@ namespace JALRERA.Tests
 	{
 		public DataRulesTests(EngineFixture game)
 		{
-			EngineFixture.NewDataPath();
-			DataManager.LoadSaveData();
+			EngineFixture.NewPlayer();
 		}
 
 		[Fact]

@@ -22,6 +22,14 @@ namespace JALRERA.Tests
 			RunUntil(() => Active<Button>("_btnStart") != null, 30f);
 		}
 
+		/// <summary>A new player on a fresh data folder, with no dialog left open.</summary>
+		public static void NewPlayer()
+		{
+			foreach (var dialog in UnityEngine.Object.FindObjectsOfType<JALRERA.UI.Dialog>()) JALRERA.Manager.UIManager.DismissDialog(dialog);
+			NewDataPath();
+			JALRERA.Manager.DataManager.LoadSaveData();
+		}
+
 		public static string NewDataPath()
 		{
 			return Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));

@@ -16,8 +16,7 @@ namespace JALRERA.Tests
 		public HomeJobsTests(EngineFixture game)
 		{
 			_game = game;
-			EngineFixture.NewDataPath();
-			DataManager.LoadSaveData();
+			EngineFixture.NewPlayer();
 			DataManager.SaveData.ChangeName("Taro");
 			TutorialManager.Index = TutorialIndex.Complete;
 			TutorialManager.SubIndex = TutorialSubIndex.Complete;
@@ -79,6 +78,50 @@ namespace JALRERA.Tests
 			Assert.Contains(Object.FindObjectsOfType<Text>(), t => t.name == "txtTitle" && t.text.Contains("終了しますか"));
 			_game.Tap("btnNo");
 			Assert.False(Application.QuitRequested);
+		}
+
+		[Fact]
+		public void ANewDayGivesTheLoginBonusThenTheDailyTicketRecovery()
+		{
+			DataManager.SaveData.LastLoginDate = DataManager.SaveData.LastDailyBonusDate = "yesterday";
+			DataManager.SaveData.CabaretClubTicket = 0;
+			UIManager.LoadScene("Home", false, 0f);
+			_game.RunUntil(() => EngineFixture.Active<Button>("btnYes") != null, 15f);
+			Assert.Equal(1, DataManager.SaveData.CurrentLoginDay);
+			Assert.Equal(1, Items.GetRow(ItemID.GachaTicket).Count());
+			_game.Tap("btnYes");
+			_game.RunUntil(() => DataManager.SaveData.CabaretClubTicket == SaveData.MaxCabaretClubTicket, 15f);
+			Assert.Equal(SaveData.MaxCabaretClubTicket, DataManager.SaveData.CabaretClubTicket);
+		}
+
+		[Fact]
+		public void GachaDrawWithATicketGivesAStaffMember()
+		{
+			Items.GetRow(ItemID.GachaTicket).Add(1);
+			int owned = DataManager.SaveData.CharactersData.Count;
+			_game.Tap("menuGacha");
+			_game.Tap("_btnGachaTicket");
+			Assert.Equal(0, Items.GetRow(ItemID.GachaTicket).Count());
+			Assert.True(DataManager.SaveData.CharactersData.Count > owned || DataManager.SaveData.CharactersData.Any(c => c.Level > 1));
+
+			// with no ticket left the draw changes nothing
+			var levels = DataManager.SaveData.CharactersData.Sum(c => c.Level);
+			_game.Tap("_btnGachaTicket");
+			Assert.Equal(levels, DataManager.SaveData.CharactersData.Sum(c => c.Level));
+		}
+
+		[Fact]
+		public void OptionSoundSwitchesAreKept()
+		{
+			bool se = SoundManager.IsSoundOn, bgm = SoundManager.IsBGMOn;
+			_game.Tap("menuOption");
+			_game.Tap("_btnToggleSE");
+			_game.Tap("_btnToggleBGM");
+			Assert.Equal(!se, SoundManager.IsSoundOn);
+			Assert.Equal(!bgm, PlayerPrefs.GetInt("SoundManager.IsBGMOn", 1) == 1);
+			Assert.Equal(bgm ? "ON" : "OFF", EngineFixture.Active<Text>("_txtButtonBGM").text);
+			_game.Tap("_btnToggleSE");
+			_game.Tap("_btnToggleBGM");
 		}
 	}
 }
