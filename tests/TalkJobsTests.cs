@@ -1,0 +1,55 @@
+using System.Linq;
+using JALRERA.Hostesses;
+using JALRERA.Manager;
+using UnityEngine;
+using UnityEngine.UI;
+using Utage;
+using Xunit;
+
+namespace JALRERA.Tests
+{
+	[Collection("engine")]
+	public class TalkJobsTests
+	{
+		readonly EngineFixture _game;
+
+		public TalkJobsTests(EngineFixture game)
+		{
+			_game = game;
+			EngineFixture.NewPlayer();
+			DataManager.SaveData.ChangeName("Taro");
+			TutorialManager.Index = TutorialIndex.Complete;
+			TutorialManager.SubIndex = TutorialSubIndex.Complete;
+			DataManager.SaveData.LastLoginDate = DataManager.SaveData.LastDailyBonusDate = System.DateTime.Today.ToShortDateString();
+			Characters.GetKajita().Get();
+			UIManager.LoadScene("Home", false, 0f);
+			_game.RunUntil(() => EngineFixture.Active<Button>("menuCast") != null, 10f);
+		}
+
+		static Button First(string name, string parent)
+		{
+			return Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && b.transform.parent.name == parent);
+		}
+
+		[Fact]
+		public void StoryReplayFromTheCastAlbumPlaysTheChapterAndReturnsToTheCastScreen()
+		{
+			Casts.GetData("ID_1").ScenarioLevel = 4;
+			_game.Tap("menuCast");
+			_game.RunUntil(() => First("_btnContents", "CastListRow(Clone)") != null, 10f);
+			Assert.True(First("_btnContents", "CastListRow(Clone)").Tap());
+			_game.Run(2f);
+			_game.Tap("_btnAlbum");
+			Assert.True(First("_btnContents", "CastStoryRow(Clone)").Tap());
+			_game.Run(2f);
+			_game.Tap("_btnAllPlay");
+			Assert.Equal(new[] { "Home", "Cast", "CabaretClubTalk_ID_1" }, EngineFixture.Scenes());
+
+			_game.RunUntil(() => EngineFixture.Scenes().Length == 2, 15f);
+			Assert.Contains("ID_1_Chapter1", AdvEngine.PlayedLabels);
+			Assert.False(CabaretClubTalkScene.IsReflectionMode);
+			Assert.Equal(new[] { "Home", "Cast" }, EngineFixture.Scenes());
+			Assert.True(UIManager.DefaultCanvas.enabled);
+		}
+	}
+}
