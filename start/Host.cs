@@ -113,7 +113,7 @@ public class Host
 	{
 		if (path.Count > 8) return;
 		path = path.Concat(new[] { component.GetType() }).ToList();
-		for (var t = component.GetType(); t != null && t.Assembly != typeof(Component).Assembly && t != typeof(MonoBehaviour); t = t.BaseType)
+		for (var t = component.GetType(); t != null && !(t.Namespace ?? "").StartsWith("UnityEngine"); t = t.BaseType)
 		{
 			foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
@@ -130,6 +130,7 @@ public class Host
 	{
 		string prefab = Lookup("prefabFields", key);
 		if (prefab != null) return type == typeof(GameObject) ? (object)Prefab(prefab) : Prefab(prefab).GetComponent(type);
+		if (_layout["self"].ContainsKey(key)) return owner.transform;
 		if (type == typeof(Texture) || type == typeof(Texture2D) || type == typeof(Sprite)) return Load(name, type);
 		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) || type.IsArray)
 		{
@@ -152,12 +153,12 @@ public class Host
 			// views are laid out beside their owner, not inside it
 			bool sibling = typeof(Utage.UguiView).IsAssignableFrom(type) && owner.transform.parent != null;
 			child.transform.SetParent(sibling ? owner.transform.parent : owner.transform, false);
+			if (_layout["components"].ContainsKey(key))
+				foreach (JsonData extra in _layout["components"][key]) Fill(child.AddComponent(FindType((string)extra)), path);
 			if (type == typeof(GameObject)) return child;
 			if (typeof(Transform).IsAssignableFrom(type)) return child.transform;
 			if (type.IsAbstract) return null;
 			var component = child.AddComponent(type);
-			if (_layout["components"].ContainsKey(key))
-				foreach (JsonData extra in _layout["components"][key]) child.AddComponent(FindType((string)extra));
 			if (!path.Contains(type)) Fill(component, path);
 			return component;
 		}

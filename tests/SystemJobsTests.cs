@@ -1,0 +1,60 @@
+using System.Linq;
+using JALRERA.Hostesses;
+using JALRERA.Manager;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace JALRERA.Tests
+{
+	[Collection("engine")]
+	public class SystemJobsTests
+	{
+		readonly EngineFixture _game;
+
+		public SystemJobsTests(EngineFixture game)
+		{
+			_game = game;
+			EngineFixture.NewPlayer();
+			DataManager.SaveData.ChangeName("Taro");
+			TutorialManager.Index = TutorialIndex.Complete;
+			TutorialManager.SubIndex = TutorialSubIndex.Complete;
+			DataManager.SaveData.LastLoginDate = DataManager.SaveData.LastDailyBonusDate = System.DateTime.Today.ToShortDateString();
+			Characters.GetKajita().Get();
+			UIManager.LoadScene("Home", false, 0f);
+			_game.RunUntil(() => EngineFixture.Active<Button>("menuCasino") != null, 10f);
+		}
+
+		[Fact]
+		public void SlotSpinAtTheLowestStakePaysTheStakeAndCountsTheRotation()
+		{
+			DataManager.SaveData.Money = 1000;
+			_game.Tap("menuCasino");
+			_game.RunUntil(() => EngineFixture.Active<Button>("_rateButtons0") != null, 10f);
+			_game.Tap("_rateButtons0");
+			_game.RunUntil(() => EngineFixture.Active<Button>("_btnStart") != null, 10f);
+			string today = System.DateTime.Today.ToShortDateString();
+			int remaining = DataManager.SaveData.SlotTodayRemainingRotateCount(today);
+			int tickets = Items.GetRow(ItemID.GachaTicket).Count();
+
+			_game.Tap("_btnStart");
+			foreach (var stop in new[] { "_btnStops0", "_btnStops1", "_btnStops2" }) _game.Tap(stop);
+			_game.Run(2f);
+
+			Assert.Equal(remaining - 1, DataManager.SaveData.SlotTodayRemainingRotateCount(today));
+			Assert.Contains("完全停止", EngineFixture.Active<Text>("_txtDebug").text);
+			// the stake is paid, and a winning pattern pays Payout times the stake
+			int won = DataManager.SaveData.Money - 900;
+			Assert.True(won == 0 && Items.GetRow(ItemID.GachaTicket).Count() >= tickets || won > 0 && won % 100 == 0, "money " + DataManager.SaveData.Money);
+		}
+
+		[Fact]
+		public void PauseSchedulesTheCastNotificationsAndResumeClearsThem()
+		{
+			Frame.Pause(true);
+			Assert.Equal(new[] { "Rui|Rui misses you.|3600", "Rui|Rui misses you.|10800" }, AndroidNotificationManager.Instance.Scheduled);
+			Frame.Pause(false);
+			Assert.Empty(AndroidNotificationManager.Instance.Scheduled);
+		}
+	}
+}
