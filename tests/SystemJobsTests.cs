@@ -56,5 +56,36 @@ namespace JALRERA.Tests
 			Frame.Pause(false);
 			Assert.Empty(AndroidNotificationManager.Instance.Scheduled);
 		}
+
+		[Fact]
+		public void StaffDispatchedToWorkIsFinishedByTheTimeItemAndCollectedForMoney()
+		{
+			var kajita = Characters.GetKajita();
+			Items.GetRow(ItemID.TimeSmooth).Add(1);
+			_game.Tap("menuStaff");
+			System.Func<Button> row = () => Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == "_btnStaff" && b.transform.parent.GetComponentInChildren<Text>() != null
+				&& b.transform.parent.GetComponentsInChildren<Text>().Any(t => t.name == "_txtName" && t.text == kajita.Name));
+			_game.RunUntil(() => row() != null, 10f);
+			Assert.True(row().Tap());
+			_game.Run(2f);
+			_game.Tap("_btnWorkings");
+			_game.Tap("_btnYes");
+			Assert.Equal("ID_1", kajita.Workings().WorkID);
+			Assert.False(kajita.Workings().IsFinished());
+
+			// tapping a working member offers the time item, which finishes the work at once
+			Assert.True(row().Tap());
+			_game.Run(2f);
+			_game.Tap("_btnYes");
+			Assert.Equal(0, Items.GetRow(ItemID.TimeSmooth).Count());
+			Assert.True(kajita.Workings().IsFinished());
+			_game.Run(4f);
+
+			int money = DataManager.SaveData.Money, bonus = kajita.Workings().MoneyBonus();
+			Assert.True(row().Tap());
+			_game.Run(1f);
+			Assert.Equal(money + bonus, DataManager.SaveData.Money);
+			Assert.False(kajita.IsWorking());
+		}
 	}
 }

@@ -75,7 +75,7 @@ namespace JALRERA.UI
 			gameObject.SetActive (false);
 			var onClose = _onClose;
 			_onClose = null;
-			OnCloseComplete ();
+			if (OnCloseComplete != null) OnCloseComplete ();
 			if (onClose != null) {
 				onClose ();
 			}
