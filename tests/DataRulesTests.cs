@@ -105,5 +105,29 @@ namespace JALRERA.Tests
 			Assert.Equal(4321, DataManager.SaveData.Money);
 			Assert.Equal(3, DataManager.SaveData.HoldItems["ID_5"]);
 		}
+
+		[Fact]
+		public void StaffSortOrdersByTheSavedOptionAndHidesUnreleasedWhenAsked()
+		{
+			Characters.GetRow("ID_3").Get();
+			Characters.GetRow("ID_1").Get();
+			Characters.GetData("ID_3").ReleaseDate = DateTime.Now.AddDays(-1);
+			PlayerPrefs.SetInt("ReleaseHidden", 0);
+			PlayerPrefs.SetInt("SortOption", (int)StaffSort.SortOption.Rare);
+			PlayerPrefs.SetInt("SortOrder", (int)StaffSort.SortOrder.DESC);
+			// ID_3 has rarity 3, ID_1 rarity 1; unreleased rows are hidden
+			Assert.Equal(new[] { "ID_3", "ID_1" }, StaffSort.DataSort().Select(row => row.ID));
+
+			PlayerPrefs.SetInt("SortOption", (int)StaffSort.SortOption.Release);
+			PlayerPrefs.SetInt("SortOrder", (int)StaffSort.SortOrder.ASC);
+			Assert.Equal(new[] { "ID_3", "ID_1" }, StaffSort.DataSort().Select(row => row.ID));
+
+			PlayerPrefs.SetInt("ReleaseHidden", 1);
+			Assert.Equal(Characters.Rows().Count, StaffSort.DataSort().Count);
+			// unreleased rows report the latest release date, so they come after the released ones
+			Assert.Equal(new[] { "ID_3", "ID_1" }, StaffSort.DataSort().Take(2).Select(row => row.ID));
+			PlayerPrefs.SetInt("ReleaseHidden", 0);
+			PlayerPrefs.SetInt("SortOption", 0);
+		}
 	}
 }
