@@ -123,5 +123,31 @@ namespace JALRERA.Tests
 			_game.Tap("_btnToggleSE");
 			_game.Tap("_btnToggleBGM");
 		}
+
+		static Button RowButton(string button, string name)
+		{
+			return Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == button
+				&& b.transform.parent.GetComponentsInChildren<Text>().Any(t => t.name == "_txtName" && t.text.StartsWith(name)));
+		}
+
+		[Fact]
+		public void ItemShopSellsForCredits_AShortBalanceBuysNothing()
+		{
+			DataManager.SaveData.AddDia(3);
+			_game.Tap("menuItem");
+			_game.RunUntil(() => RowButton("_btnPurchase", "Gacha ticket") != null, 10f);
+			Assert.True(RowButton("_btnPurchase", "Gacha ticket").Tap());
+			_game.Run(1f);
+			_game.Tap("_btnYes");
+			Assert.Equal(1, Items.GetRow(ItemID.GachaTicket).Count());
+			Assert.Equal(1, DataManager.SaveData.Dia);
+
+			int money = DataManager.SaveData.Money;
+			Assert.True(RowButton("_btnPurchase", "Money Lv.1").Tap());
+			_game.Run(1f);
+			_game.Tap("_btnYes");
+			Assert.Equal(money, DataManager.SaveData.Money);
+			Assert.Equal(1, DataManager.SaveData.MoneyLevel);
+		}
 	}
 }
