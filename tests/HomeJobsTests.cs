@@ -149,5 +149,26 @@ namespace JALRERA.Tests
 			Assert.Equal(money, DataManager.SaveData.Money);
 			Assert.Equal(1, DataManager.SaveData.MoneyLevel);
 		}
+
+		[Fact]
+		public void ShopSellsPresentsForMoneyAndAvatarsForTheCurrentCast()
+		{
+			DataManager.SaveData.Money = 25000;
+			_game.Tap("menuShop");
+			_game.RunUntil(() => RowButton("_btnPurchaseAvatar", "Avatar 1") != null, 15f);
+			Assert.True(RowButton("_btnPurchaseAvatar", "Avatar 1").Tap());
+			_game.Run(1f);
+			_game.Tap("_btnAvatarMoney");
+			Assert.Equal(5000, DataManager.SaveData.Money);
+			Assert.True(Presents.Rows().Find(p => p.ID == "ID_11").IsAvatarPurchared("ID_1"));
+
+			EngineFixture.Active<Toggle>("_toggleBanners0").isOn = true;
+			_game.Run(1f);
+			Assert.True(RowButton("_btnPurchaseMoney", "Gift 1").Tap());
+			_game.Run(1f);
+			_game.Tap("_btnYes");
+			Assert.Equal(1, Presents.Rows().Find(p => p.ID == "ID_1").HoldCount());
+			Assert.Equal(4000, DataManager.SaveData.Money);
+		}
 	}
 }

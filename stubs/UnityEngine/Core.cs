@@ -251,7 +251,8 @@ namespace UnityEngine
 				nc.gameObject = copy;
 				copy.components.Add(nc);
 				map[c] = nc;
-				foreach (var f in Fields(c.GetType())) f.SetValue(nc, f.GetValue(c));
+				// delegates are not serialized: a copy keeps its own initial value
+				foreach (var f in Fields(c.GetType())) if (!typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(nc, f.GetValue(c));
 			}
 			foreach (var ch in transform.children)
 			{
@@ -276,7 +277,7 @@ namespace UnityEngine
 					var v = f.GetValue(nc);
 					if (v == null) continue;
 					if (map.TryGetValue(v, out var nv)) f.SetValue(nc, nv);
-					else if (v is IList list && !(v is string) && f.FieldType.GetCustomAttribute<SerializableAttribute>() == null)
+					else if (v is IList list && !(v is string))
 					{
 						var elem = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
 						if (elem == null || !typeof(Object).IsAssignableFrom(elem)) continue;
@@ -289,7 +290,6 @@ namespace UnityEngine
 						}
 						f.SetValue(nc, nl);
 					}
-					else if (v is Delegate) f.SetValue(nc, null);
 					else if (v is Events.UnityEventBase ev) f.SetValue(nc, ev.CopyPersistent(map));
 				}
 			}
