@@ -170,5 +170,17 @@ namespace JALRERA.Tests
 			Assert.Equal(1, Presents.Rows().Find(p => p.ID == "ID_1").HoldCount());
 			Assert.Equal(4000, DataManager.SaveData.Money);
 		}
+
+		[Fact]
+		public void GachaMovieOfferRunsTheAdHandshakeAndGivesFiveTickets()
+		{
+			Casts.GetData("ID_1").ScenarioLevel = 3;
+			_game.Tap("menuGacha");
+			_game.RunUntil(() => Object.FindObjectsOfType<Text>().Any(t => t.name == "txtTitle" && t.text.Contains("動画広告")), 15f);
+			_game.Tap("btnYes");
+			_game.RunUntil(() => Items.GetRow(ItemID.GachaTicket).Count() == 5, 10f);
+			Assert.Equal(5, Items.GetRow(ItemID.GachaTicket).Count());
+			Assert.Null(SystemManager.ADFMovieCompletion);
+		}
 	}
 }
