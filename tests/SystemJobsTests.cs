@@ -46,6 +46,15 @@ namespace JALRERA.Tests
 			// the stake is paid, and a winning pattern pays Payout times the stake
 			int won = DataManager.SaveData.Money - 900;
 			Assert.True(won == 0 && Items.GetRow(ItemID.GachaTicket).Count() >= tickets || won > 0 && won % 100 == 0, "money " + DataManager.SaveData.Money);
+
+			// the auto-play item spins and stops the reels by itself
+			Items.GetRow(ItemID.SlotAutoPlay).Add(1);
+			DataManager.SaveData.Money = 100000;
+			_game.Tap("_btnAuto");
+			_game.Tap("_btnYes");
+			Assert.Equal(0, Items.GetRow(ItemID.SlotAutoPlay).Count());
+			_game.Run(30f);
+			Assert.True(DataManager.SaveData.SlotTodayRemainingRotateCount(today) < remaining - 2);
 		}
 
 		[Fact]
