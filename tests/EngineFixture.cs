@@ -30,6 +30,21 @@ namespace JALRERA.Tests
 			JALRERA.Manager.DataManager.LoadSaveData();
 		}
 
+		/// <summary>A new player past the tutorial and today's bonuses, at Home.</summary>
+		public void CompletedPlayerAtHome()
+		{
+			NewPlayer();
+			var save = JALRERA.Manager.DataManager.SaveData;
+			save.ChangeName("Taro");
+			save.TutorialIndex = JALRERA.Manager.TutorialIndex.Complete;
+			save.TutorialSubIndex = JALRERA.Manager.TutorialSubIndex.Complete;
+			save.LastLoginDate = save.LastDailyBonusDate = DateTime.Today.ToShortDateString();
+			JALRERA.Hostesses.Characters.GetKajita().Get();
+			JALRERA.Manager.UIManager.LoadScene("Home", false, 0f);
+			RunUntil(() => Scenes().SequenceEqual(new[] { "Home" }) && Active<Button>("menuCast") != null, 10f);
+			Run(2f);
+		}
+
 		public static string NewDataPath()
 		{
 			return Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));

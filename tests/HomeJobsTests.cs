@@ -16,16 +16,7 @@ namespace JALRERA.Tests
 		public HomeJobsTests(EngineFixture game)
 		{
 			_game = game;
-			EngineFixture.NewPlayer();
-			DataManager.SaveData.ChangeName("Taro");
-			TutorialManager.Index = TutorialIndex.Complete;
-			TutorialManager.SubIndex = TutorialSubIndex.Complete;
-			DataManager.SaveData.LastLoginDate = System.DateTime.Today.ToShortDateString();
-			DataManager.SaveData.LastDailyBonusDate = DataManager.SaveData.LastLoginDate;
-			Characters.GetKajita().Get();
-			UIManager.LoadScene("Home", false, 0f);
-			_game.RunUntil(() => EngineFixture.Scenes().SequenceEqual(new[] { "Home" }) && EngineFixture.Active<Button>("menuCast") != null, 10f);
-			_game.Run(2f);
+			_game.CompletedPlayerAtHome();
 		}
 
 		[Fact]

@@ -15,14 +15,7 @@ namespace JALRERA.Tests
 		public SystemJobsTests(EngineFixture game)
 		{
 			_game = game;
-			EngineFixture.NewPlayer();
-			DataManager.SaveData.ChangeName("Taro");
-			TutorialManager.Index = TutorialIndex.Complete;
-			TutorialManager.SubIndex = TutorialSubIndex.Complete;
-			DataManager.SaveData.LastLoginDate = DataManager.SaveData.LastDailyBonusDate = System.DateTime.Today.ToShortDateString();
-			Characters.GetKajita().Get();
-			UIManager.LoadScene("Home", false, 0f);
-			_game.RunUntil(() => EngineFixture.Active<Button>("menuCasino") != null, 10f);
+			_game.CompletedPlayerAtHome();
 		}
 
 		[Fact]

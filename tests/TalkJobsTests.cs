@@ -16,14 +16,7 @@ namespace JALRERA.Tests
 		public TalkJobsTests(EngineFixture game)
 		{
 			_game = game;
-			EngineFixture.NewPlayer();
-			DataManager.SaveData.ChangeName("Taro");
-			TutorialManager.Index = TutorialIndex.Complete;
-			TutorialManager.SubIndex = TutorialSubIndex.Complete;
-			DataManager.SaveData.LastLoginDate = DataManager.SaveData.LastDailyBonusDate = System.DateTime.Today.ToShortDateString();
-			Characters.GetKajita().Get();
-			UIManager.LoadScene("Home", false, 0f);
-			_game.RunUntil(() => EngineFixture.Active<Button>("menuCast") != null, 10f);
+			_game.CompletedPlayerAtHome();
 		}
 
 		static Button First(string name, string parent)
