@@ -44,5 +44,22 @@ namespace JALRERA.Tests
 			Assert.Equal(new[] { "Home", "Cast" }, EngineFixture.Scenes());
 			Assert.True(UIManager.DefaultCanvas.enabled);
 		}
+
+		[Fact]
+		public void CastTalkFromHomeTakesATicketRaisesTheCastAndEndsAtHome()
+		{
+			var cast = Casts.CurrentData();
+			int tickets = DataManager.SaveData.CabaretClubTicket, love = cast.Love;
+			_game.Tap("menuTalk");
+			Assert.Contains(cast.CastID + "_" + cast.ScenarioLevel, AdvEngine.PlayedLabels);
+			Assert.Equal(tickets - 1, DataManager.SaveData.CabaretClubTicket);
+
+			// at the scenario's end the curtain closes and the farewell message is tapped through to Home
+			_game.RunUntil(() => EngineFixture.Active<Button>("_btnArrow") != null, 10f);
+			Assert.True(cast.Love > love);
+			_game.Tap("_btnArrow");
+			_game.RunUntil(() => EngineFixture.Scenes().SequenceEqual(new[] { "Home" }), 10f);
+			Assert.Equal(new[] { "Home" }, EngineFixture.Scenes());
+		}
 	}
 }
