@@ -67,7 +67,7 @@ namespace JALRERA.Tests
 			}
 		}
 
-		/// <summary>Runs frames until done, for at most the game time, giving the network real time.</summary>
+		/// <summary>Runs frames until done, for at most the game time, giving the network real time; then one more frame, so what appeared has started, as before the engine's next input.</summary>
 		public void RunUntil(Func<bool> done, float seconds)
 		{
 			var clock = System.Diagnostics.Stopwatch.StartNew();
@@ -76,6 +76,7 @@ namespace JALRERA.Tests
 				Run(0.1f);
 				if (t >= seconds) System.Threading.Thread.Sleep(20);
 			}
+			Run(0.04f);
 		}
 
 		public static T Active<T>(string name) where T : Component
