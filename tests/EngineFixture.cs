@@ -47,7 +47,9 @@ namespace JALRERA.Tests
 
 		public static string NewDataPath()
 		{
-			return Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+			PlayerPrefs.Reload();
+			return Application.persistentDataPath;
 		}
 
 		static string Find(string relative)

@@ -89,5 +89,48 @@ namespace JALRERA.Tests
 			Assert.Equal(money + bonus, DataManager.SaveData.Money);
 			Assert.False(kajita.IsWorking());
 		}
+
+		static Button Stake(int index) { return EngineFixture.Active<Button>("_rateButtons" + index); }
+
+		[Fact]
+		public void CasinoUnlocksOneHigherStakePerVisitOnceTheCastsReachTheirLevels()
+		{
+			foreach (var id in new[] { "ID_1", "ID_2", "ID_3", "ID_4" }) Casts.GetData(id).ScenarioLevel = 13;
+			_game.Tap("menuCasino");
+			_game.RunUntil(() => Stake(1) != null && Stake(1).interactable, 15f);
+			Assert.True(Stake(1).interactable);
+			Assert.False(Stake(2).interactable);
+
+			UIManager.UnloadCurrentScene();
+			_game.Run(2f);
+			_game.Tap("menuCasino");
+			_game.RunUntil(() => Stake(2) != null && Stake(2).interactable, 15f);
+			Assert.True(Stake(1).interactable);
+			Assert.True(Stake(2).interactable);
+		}
+
+		[Fact]
+		public void TheLastSpinOfTheDayShowsTheFinishPanelWhoseFinishButtonGoesHome()
+		{
+			var save = DataManager.SaveData;
+			save.Money = 1000;
+			save.SlotDate = System.DateTime.Today.ToShortDateString();
+			save.SlotRotateCount = SaveData.SlotRotateLimit * 2 - 1;
+			save.SlotLimitOver = true;
+			_game.Tap("menuCasino");
+			_game.RunUntil(() => Stake(0) != null, 10f);
+			_game.Tap("_rateButtons0");
+			_game.RunUntil(() => EngineFixture.Active<Button>("_btnStart") != null, 10f);
+			_game.Tap("_btnStart");
+			foreach (var stop in new[] { "_btnStops0", "_btnStops1", "_btnStops2" }) _game.Tap(stop);
+			System.Func<bool> finish = () => EngineFixture.Active<SlotFinishPanel>("_finishPanel")?.GetComponentsInChildren<Text>().Any(t => t.text.Contains("Slot Finish")) == true;
+			_game.RunUntil(finish, 10f);
+			Assert.True(finish());
+
+			Assert.True(EngineFixture.Active<Button>("_btnFinish").interactable);
+			_game.Tap("_btnFinish");
+			_game.RunUntil(() => EngineFixture.Scenes().SequenceEqual(new[] { "Home" }), 10f);
+			Assert.Equal(new[] { "Home" }, EngineFixture.Scenes());
+		}
 	}
 }
