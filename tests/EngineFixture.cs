@@ -22,10 +22,12 @@ namespace JALRERA.Tests
 			RunUntil(() => Active<Button>("_btnStart") != null, 30f);
 		}
 
-		/// <summary>A new player on a fresh data folder, with no dialog left open.</summary>
+		/// <summary>A new player on a fresh data folder, with no dialog or panel left open.</summary>
 		public static void NewPlayer()
 		{
 			foreach (var dialog in UnityEngine.Object.FindObjectsOfType<JALRERA.UI.Dialog>()) JALRERA.Manager.UIManager.DismissDialog(dialog);
+			foreach (var panel in JALRERA.Manager.UIManager.DefaultCanvas.transform.Cast<Transform>().Where(t => t.name.EndsWith("(Clone)")).ToList())
+				UnityEngine.Object.Destroy(panel.gameObject);
 			NewDataPath();
 			JALRERA.Manager.DataManager.LoadSaveData();
 		}
