@@ -173,5 +173,15 @@ namespace JALRERA.Tests
 			Assert.Equal(5, Items.GetRow(ItemID.GachaTicket).Count());
 			Assert.Null(SystemManager.ADFMovieCompletion);
 		}
+
+		[Fact]
+		public void PastLevelTenWithTheReviewRewardedTheLineScreenShowsAnInterstitial()
+		{
+			Casts.GetData("ID_1").ScenarioLevel = 10;
+			PlayerPrefs.SetInt("PrefKey.ReviewRewarded", 1);
+			AdfurikunUtility.Calls.Clear();
+			_game.Tap("menuLine");
+			Assert.Equal(new[] { "showIntersAd 0" }, AdfurikunUtility.Calls);
+		}
 	}
 }

@@ -132,5 +132,18 @@ namespace JALRERA.Tests
 			_game.RunUntil(() => EngineFixture.Scenes().SequenceEqual(new[] { "Home" }), 10f);
 			Assert.Equal(new[] { "Home" }, EngineFixture.Scenes());
 		}
+
+		[Fact]
+		public void WorkListShowsTheWorksOfTheCastsChapterAndLocksTheRest_ClosingItReturnsHome()
+		{
+			_game.Tap("menuWork");
+			_game.RunUntil(() => Object.FindObjectsOfType<WorkingsListRow>().Length == 5, 15f);
+			var rows = Object.FindObjectsOfType<WorkingsListRow>();
+			Assert.Equal(new[] { "ID_1" }, rows.Where(r => r.GetComponentsInChildren<Text>().Any(t => t.text == r.WorksRow.Name)).Select(r => r.WorksRow.ID));
+			Assert.Equal(4, rows.Count(r => r.GetComponentsInChildren<Transform>().Any(t => t.name == "_imgRock")));
+
+			_game.Tap("_btnClose");
+			Assert.Equal(new[] { "Home" }, EngineFixture.Scenes());
+		}
 	}
 }

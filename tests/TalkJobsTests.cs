@@ -61,5 +61,21 @@ namespace JALRERA.Tests
 			_game.RunUntil(() => EngineFixture.Scenes().SequenceEqual(new[] { "Home" }), 10f);
 			Assert.Equal(new[] { "Home" }, EngineFixture.Scenes());
 		}
+
+		[Fact]
+		public void PastLevelTenATalkEndsThroughTheMovieInterstitialBeforeHome()
+		{
+			Casts.GetData("ID_1").ScenarioLevel = 10;
+			AdfurikunUtility.Calls.Clear();
+			_game.Tap("menuTalk");
+			System.Func<bool> adsense = () => Object.FindObjectsOfType<Text>().Any(t => t.text.Contains("CabaretClubTalk Adsense"));
+			_game.RunUntil(adsense, 15f);
+			Assert.True(adsense());
+
+			_game.RunUntil(() => EngineFixture.Scenes().SequenceEqual(new[] { "Home" }), 10f);
+			Assert.Contains("play MovieInterstitial", AdfurikunUtility.Calls);
+			Assert.Null(SystemManager.ADFMovieInterstitialCompletion);
+			Assert.Equal(new[] { "Home" }, EngineFixture.Scenes());
+		}
 	}
 }
