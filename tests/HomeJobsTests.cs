@@ -86,6 +86,24 @@ namespace JALRERA.Tests
 		}
 
 		[Fact]
+		public void HomeShowsTheReleaseBonusWhileTheStaffMemberIsMissing_ThenTheReviewRewardGivesACredit()
+		{
+			DataManager.SaveData.CharactersData.RemoveAll(c => c.CharacterID == Characters.GetKajita().ID);
+			Casts.GetData("ID_1").ScenarioLevel = 11;
+			int dia = DataManager.SaveData.Dia;
+			UIManager.LoadScene("Home", false, 0f);
+			_game.RunUntil(() => EngineFixture.Active<ReleaseBonusPanel>("ReleaseBonusPanel(Clone)") != null, 15f);
+			_game.Tap("_btnClose");
+			Assert.Null(EngineFixture.Active<ReleaseBonusPanel>("ReleaseBonusPanel(Clone)"));
+
+			_game.Tap("btnYes");
+			_game.Tap("btnYes");
+			Assert.Equal(dia + 1, DataManager.SaveData.Dia);
+			Assert.Equal(1, PlayerPrefs.GetInt("PrefKey.ReviewRewarded", 0));
+			Assert.Contains(JALRERA.Utility.AppData.URL_APP_DOWNLOAD, Application.OpenedURLs);
+		}
+
+		[Fact]
 		public void GachaDrawWithATicketGivesAStaffMember()
 		{
 			Items.GetRow(ItemID.GachaTicket).Add(1);
@@ -182,6 +200,28 @@ namespace JALRERA.Tests
 			AdfurikunUtility.Calls.Clear();
 			_game.Tap("menuLine");
 			Assert.Equal(new[] { "showIntersAd 0" }, AdfurikunUtility.Calls);
+		}
+
+		[Fact]
+		public void OptionChangesTheNameSharesAndOpensTheBannersPagesNoticeAndMail()
+		{
+			_game.Tap("menuOption");
+			_game.RunUntil(() => EngineFixture.Active<Button>("_btnBanner") != null, 10f);
+			Assert.Equal("バージョン " + JALRERA.Utility.AppData.BUNDLE_VERSION, EngineFixture.Active<Text>("_txtVersion").text);
+			_game.Type("_inputNameValue", "Hanako");
+			_game.Tap("_btnNameChange");
+			Assert.Equal("Hanako", DataManager.SaveData.Name);
+			_game.Tap("btnYes");
+
+			Application.OpenedURLs.Clear();
+			foreach (var button in new[] { "_btnBanner", "_btnHowToUse", "_btnTweet", "_btnContuctUs" }) _game.Tap(button);
+			Assert.Equal(new[] { "http://localhost/", JALRERA.Utility.AppData.URL_APP_HOWTOUSE, JALRERA.Utility.AppData.URL_TWITTER }, Application.OpenedURLs.Take(3));
+			Assert.StartsWith("mailto:" + JALRERA.Utility.AppData.MAIL_SUPPORT + "?subject=", Application.OpenedURLs[3]);
+
+			_game.Tap("_btnLine");
+			Assert.Equal("Share:Line", JALRERA.Utility.Analytics.Events.Last());
+			_game.Tap("_btnNotice");
+			Assert.Equal(JALRERA.Utility.AppData.URL_APP_INFO, UniWebView.LoadedUrls.Last());
 		}
 	}
 }
