@@ -152,7 +152,11 @@ public class Host
 			child.AddComponent<RectTransform>();
 			// views are laid out beside their owner, not inside it
 			bool sibling = typeof(Utage.UguiView).IsAssignableFrom(type) && owner.transform.parent != null;
-			child.transform.SetParent(sibling ? owner.transform.parent : owner.transform, false);
+			var parent = sibling ? owner.transform.parent : owner.transform;
+			// a field the code reaches through its parent sits in its own block
+			string block = Lookup("blocks", key);
+			if (block != null && parent.Find(block) == null) new GameObject(block).AddComponent<RectTransform>().SetParent(parent, false);
+			child.transform.SetParent(block != null ? parent.Find(block) : parent, false);
 			if (_layout["components"].ContainsKey(key))
 				foreach (JsonData extra in _layout["components"][key]) Fill(child.AddComponent(FindType((string)extra)), path);
 			if (type == typeof(GameObject)) return child;

@@ -160,6 +160,25 @@ namespace JALRERA.Tests
 		}
 
 		[Fact]
+		public void ItemShopMovieRewardGivesAnItemAfterTheAd_TheDaysLastLeavesItSoldOut()
+		{
+			var save = DataManager.SaveData;
+			save.SpecialRewardDate = System.DateTime.Today.ToShortDateString();
+			save.SpecialRewardCount = SaveData.MovieRewardPerDay - 1;
+			var rewards = new[] { ItemID.TicketRecovery, ItemID.TimeSmooth, ItemID.SlotAutoPlay, ItemID.GachaTicket };
+			System.Func<int> held = () => rewards.Sum(id => Items.GetRow(id).Count()) + save.Dia;
+			int before = held();
+			_game.Tap("menuItem");
+			_game.RunUntil(() => RowButton("_btnPurchase", "Movie reward") != null, 10f);
+			Assert.True(RowButton("_btnPurchase", "Movie reward").Tap());
+			_game.Run(1f);
+			_game.Tap("_btnYes");
+			Assert.True(held() > before);
+			Assert.False(save.CanSpecialReward());
+			Assert.NotNull(RowButton("_btnPurchase", "Movie reward").transform.parent.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == "_frameSoldOut"));
+		}
+
+		[Fact]
 		public void ShopSellsPresentsForMoneyAndAvatarsForTheCurrentCast()
 		{
 			DataManager.SaveData.Money = 25000;
