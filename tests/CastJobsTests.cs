@@ -52,10 +52,12 @@ namespace JALRERA.Tests
 		}
 
 		[Fact]
-		public void TheMediatorItemChangesTheSelectedCast()
+		public void CastDetailShowsTheCastsProfile_TheMediatorItemChangesTheSelectedCast()
 		{
 			Items.GetRow(ItemID.BoysMediator).Add(1);
 			OpenCast("Suzuka");
+			Assert.Equal(new[] { "Suzuka answer 1", "Suzuka answer 2", "Suzuka answer 3" },
+				Object.FindObjectsOfType<CastProfileListRow>().Select(r => r.GetComponentsInChildren<Text>().Single(t => t.name == "_txtValue").text));
 			_game.Tap("_btnChange");
 			_game.Tap("_btnYes");
 			_game.Tap("btnYes");
