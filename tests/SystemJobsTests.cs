@@ -134,6 +134,26 @@ namespace JALRERA.Tests
 		}
 
 		[Fact]
+		public void StaffSortPanelReordersTheStaffList()
+		{
+			Characters.GetRow("ID_3").Get();
+			Characters.GetRow("ID_1").Get();
+			System.Func<string[]> names = () => Object.FindObjectsOfType<StaffListRow>().Take(2)
+				.Select(r => r.GetComponentsInChildren<Text>().Single(t => t.name == "_txtName").text).ToArray();
+			_game.Tap("menuStaff");
+			_game.RunUntil(() => Object.FindObjectsOfType<StaffListRow>().Length > 0, 10f);
+			var before = names();
+
+			_game.Tap("_btnSort");
+			Assert.True(EngineFixture.Active<Toggle>("_toggleOrders1").Tap());
+			Assert.Equal((int)StaffSort.SortOrder.DESC, PlayerPrefs.GetInt("SortOrder"));
+			EngineFixture.Active<StaffSort>("StaffSort(Clone)").Dismiss();
+			_game.Run(2f);
+			Assert.Equal(Characters.GetRow("ID_3").Name, names()[0]);
+			Assert.NotEqual(before, names());
+		}
+
+		[Fact]
 		public void WorkListShowsTheWorksOfTheCastsChapterAndLocksTheRest_ClosingItReturnsHome()
 		{
 			_game.Tap("menuWork");
