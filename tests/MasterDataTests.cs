@@ -40,6 +40,7 @@ namespace JALRERA.Tests
 			Assert.True(JALRERA.Utility.MasterDataBase.IsExist());
 
 			// the stored version matches the server's: no progress dialog this time
+			_game.RunUntil(() => !Shows("マスターデータダウンロード"), 5f);
 			done = false;
 			DataManager.LoadingMasterData(() => done = true);
 			_game.RunUntil(() => done, 10f);
