@@ -75,7 +75,7 @@ namespace JALRERA.UI
 			gameObject.SetActive (false);
 			var onClose = _onClose;
 			_onClose = null;
-			if (OnCloseComplete != null) OnCloseComplete ();
+			OnCloseComplete ();
 			if (onClose != null) {
 				onClose ();
 			}
