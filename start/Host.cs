@@ -2,7 +2,8 @@
  * The engine's part: builds the resident objects, scenes and prefabs from their classes (as the
  * engine would load them from scene and prefab files), runs the frame loop and the local server.
  * Each serialized component field gets a blank child carrying that component; list sizes, prefab
- * fields, extra scene objects and editor-wired buttons come from layout.json.
+ * fields, extra scene objects, the blocks and components some fields need, and editor-wired buttons
+ * come from layout.json.
  */
 using System;
 using System.Collections;
@@ -182,15 +183,24 @@ public class Host
 
 	void Wire(Button button, string wiring)
 	{
+		var parts = wiring.Split(':');
+		var type = FindType(parts[0]);
+		Object target = null;
+		for (var t = button.transform; t != null && target == null; t = t.parent) target = t.GetComponent(type);
+		if (target == null) target = Object.FindObjectOfType(type);
+		if (target == null) return;
+		var method = target.GetType().GetMethod(parts[1]);
+		button.onClick.AddPersistentListener(_ => method.Invoke(target, parts.Length > 2 ? new object[] { parts[2] } : new object[0]));
+	}
+
+	/// <summary>Runs the frames of the given time, wiring new buttons and giving the network time to answer.</summary>
+	public void Run(float seconds)
+	{
+		for (float t = 0; t < seconds; t += 1f / 30f)
 		{
-			var parts = wiring.Split(':');
-			var type = FindType(parts[0]);
-			Object target = null;
-			for (var t = button.transform; t != null && target == null; t = t.parent) target = t.GetComponent(type);
-			if (target == null) target = Object.FindObjectOfType(type);
-			if (target == null) return;
-			var method = target.GetType().GetMethod(parts[1]);
-			button.onClick.AddPersistentListener(_ => method.Invoke(target, parts.Length > 2 ? new object[] { parts[2] } : new object[0]));
+			Frame.Step();
+			WireButtons();
+			System.Threading.Thread.Sleep(1);
 		}
 	}
 }

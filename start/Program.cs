@@ -14,11 +14,11 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		string baseDir = AppContext.BaseDirectory;
-		string data = Path.Combine(FindUp(baseDir, "data"));
+		string data = FindUp(baseDir, "data");
 		Debug.Output = line => Console.WriteLine("  log: " + line);
 		var host = new Host(Path.Combine(baseDir, "layout.json"), data);
 		host.Start();
-		Run(host, 3f);
+		host.Run(3f);
 		Console.WriteLine(Help);
 		string line;
 		while ((line = Console.ReadLine()) != null)
@@ -28,13 +28,13 @@ public static class Program
 			switch (words[0])
 			{
 				case "screen": Screen(); break;
-				case "tap": Console.WriteLine(Tap(line.Trim().Substring(4)) ? "tapped" : "no such active button or toggle"); Run(host, 2f); break;
-				case "type": Console.WriteLine(Type(words[1], words.Length > 2 ? words[2] : "") ? "typed" : "no such input field"); Run(host, 0.5f); break;
-				case "back": Input.Press(KeyCode.Escape); Run(host, 1f); break;
-				case "pause": Frame.Pause(true); Run(host, 0.1f); break;
-				case "resume": Frame.Pause(false); Run(host, 0.1f); break;
+				case "tap": Console.WriteLine(Tap(line.Trim().Substring(4)) ? "tapped" : "no such active button or toggle"); host.Run(2f); break;
+				case "type": Console.WriteLine(Type(words[1], words.Length > 2 ? words[2] : "") ? "typed" : "no such input field"); host.Run(0.5f); break;
+				case "back": Input.Press(KeyCode.Escape); host.Run(1f); break;
+				case "pause": Frame.Pause(true); host.Run(0.1f); break;
+				case "resume": Frame.Pause(false); host.Run(0.1f); break;
 				case "frames": for (int i = int.Parse(words[1]); i > 0; i--) Frame.Step(); host.WireButtons(); break;
-				case "wait": Run(host, float.Parse(words[1])); break;
+				case "wait": host.Run(float.Parse(words[1])); break;
 				case "quit": Frame.Quit(); host.Server.Dispose(); return;
 				default: Console.WriteLine(Help); break;
 			}
@@ -48,17 +48,6 @@ public static class Program
 		for (var d = new DirectoryInfo(dir); d != null; d = d.Parent)
 			if (Directory.Exists(Path.Combine(d.FullName, name, "database"))) return Path.Combine(d.FullName, name);
 		return name;
-	}
-
-	/// <summary>Runs the frames of the given time, giving the network time to answer.</summary>
-	static void Run(Host host, float seconds)
-	{
-		for (float t = 0; t < seconds; t += 1f / 30f)
-		{
-			Frame.Step();
-			host.WireButtons();
-			System.Threading.Thread.Sleep(2);
-		}
 	}
 
 	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
@@ -88,9 +77,7 @@ public static class Program
 		var button = Find<Button>(name);
 		if (button != null) return button.Tap();
 		var toggle = Find<Toggle>(name);
-		if (toggle == null || !toggle.interactable) return false;
-		toggle.isOn = !toggle.isOn;
-		return true;
+		return toggle != null && toggle.Tap();
 	}
 
 	static bool Type(string name, string text)

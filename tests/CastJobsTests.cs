@@ -18,17 +18,11 @@ namespace JALRERA.Tests
 			_game.CompletedPlayerAtHome();
 		}
 
-		static T InRow<T>(string name, string text) where T : Component
-		{
-			return Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name
-				&& c.transform.parent.GetComponentsInChildren<Text>().Any(t => t.name == "_txtName" && t.text == text));
-		}
-
 		void OpenCast(string name)
 		{
 			_game.Tap("menuCast");
-			_game.RunUntil(() => InRow<Button>("_btnContents", name) != null, 10f);
-			Assert.True(InRow<Button>("_btnContents", name).Tap());
+			_game.RunUntil(() => EngineFixture.InRow<Button>("_btnContents", name) != null, 10f);
+			Assert.True(EngineFixture.InRow<Button>("_btnContents", name).Tap());
 			_game.Run(2f);
 		}
 

@@ -61,15 +61,7 @@ namespace JALRERA.Tests
 			throw new FileNotFoundException(relative);
 		}
 
-		public void Run(float seconds)
-		{
-			for (float t = 0; t < seconds; t += 1f / 30f)
-			{
-				Frame.Step();
-				Host.WireButtons();
-				System.Threading.Thread.Sleep(1);
-			}
-		}
+		public void Run(float seconds) { Host.Run(seconds); }
 
 		/// <summary>Runs frames until done, for at most the game time, giving the network real time; then one more frame, so what appeared has started, as before the engine's next input.</summary>
 		public void RunUntil(Func<bool> done, float seconds)
@@ -86,6 +78,13 @@ namespace JALRERA.Tests
 		public static T Active<T>(string name) where T : Component
 		{
 			return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
+		}
+
+		/// <summary>The named component of the list row whose name text starts with text.</summary>
+		public static T InRow<T>(string name, string text) where T : Component
+		{
+			return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name
+				&& c.transform.parent.GetComponentsInChildren<Text>().Any(t => t.name == "_txtName" && t.text.StartsWith(text)));
 		}
 
 		public void Tap(string name)

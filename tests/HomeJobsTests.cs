@@ -133,26 +133,20 @@ namespace JALRERA.Tests
 			_game.Tap("_btnToggleBGM");
 		}
 
-		static Button RowButton(string button, string name)
-		{
-			return Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == button
-				&& b.transform.parent.GetComponentsInChildren<Text>().Any(t => t.name == "_txtName" && t.text.StartsWith(name)));
-		}
-
 		[Fact]
 		public void ItemShopSellsForCredits_AShortBalanceBuysNothing()
 		{
 			DataManager.SaveData.AddDia(3);
 			_game.Tap("menuItem");
-			_game.RunUntil(() => RowButton("_btnPurchase", "Gacha ticket") != null, 10f);
-			Assert.True(RowButton("_btnPurchase", "Gacha ticket").Tap());
+			_game.RunUntil(() => EngineFixture.InRow<Button>("_btnPurchase", "Gacha ticket") != null, 10f);
+			Assert.True(EngineFixture.InRow<Button>("_btnPurchase", "Gacha ticket").Tap());
 			_game.Run(1f);
 			_game.Tap("_btnYes");
 			Assert.Equal(1, Items.GetRow(ItemID.GachaTicket).Count());
 			Assert.Equal(1, DataManager.SaveData.Dia);
 
 			int money = DataManager.SaveData.Money;
-			Assert.True(RowButton("_btnPurchase", "Money Lv.1").Tap());
+			Assert.True(EngineFixture.InRow<Button>("_btnPurchase", "Money Lv.1").Tap());
 			_game.Run(1f);
 			_game.Tap("_btnYes");
 			Assert.Equal(money, DataManager.SaveData.Money);
@@ -169,13 +163,13 @@ namespace JALRERA.Tests
 			System.Func<int> held = () => rewards.Sum(id => Items.GetRow(id).Count()) + save.Dia;
 			int before = held();
 			_game.Tap("menuItem");
-			_game.RunUntil(() => RowButton("_btnPurchase", "Movie reward") != null, 10f);
-			Assert.True(RowButton("_btnPurchase", "Movie reward").Tap());
+			_game.RunUntil(() => EngineFixture.InRow<Button>("_btnPurchase", "Movie reward") != null, 10f);
+			Assert.True(EngineFixture.InRow<Button>("_btnPurchase", "Movie reward").Tap());
 			_game.Run(1f);
 			_game.Tap("_btnYes");
 			Assert.True(held() > before);
 			Assert.False(save.CanSpecialReward());
-			Assert.NotNull(RowButton("_btnPurchase", "Movie reward").transform.parent.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == "_frameSoldOut"));
+			Assert.NotNull(EngineFixture.InRow<Button>("_btnPurchase", "Movie reward").transform.parent.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == "_frameSoldOut"));
 		}
 
 		[Fact]
@@ -183,8 +177,8 @@ namespace JALRERA.Tests
 		{
 			DataManager.SaveData.Money = 25000;
 			_game.Tap("menuShop");
-			_game.RunUntil(() => RowButton("_btnPurchaseAvatar", "Avatar 1") != null, 15f);
-			Assert.True(RowButton("_btnPurchaseAvatar", "Avatar 1").Tap());
+			_game.RunUntil(() => EngineFixture.InRow<Button>("_btnPurchaseAvatar", "Avatar 1") != null, 15f);
+			Assert.True(EngineFixture.InRow<Button>("_btnPurchaseAvatar", "Avatar 1").Tap());
 			_game.Run(1f);
 			_game.Tap("_btnAvatarMoney");
 			Assert.Equal(5000, DataManager.SaveData.Money);
@@ -192,7 +186,7 @@ namespace JALRERA.Tests
 
 			EngineFixture.Active<Toggle>("_toggleBanners0").isOn = true;
 			_game.Run(1f);
-			Assert.True(RowButton("_btnPurchaseMoney", "Gift 1").Tap());
+			Assert.True(EngineFixture.InRow<Button>("_btnPurchaseMoney", "Gift 1").Tap());
 			_game.Run(1f);
 			_game.Tap("_btnYes");
 			Assert.Equal(1, Presents.Rows().Find(p => p.ID == "ID_1").HoldCount());

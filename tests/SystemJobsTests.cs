@@ -65,8 +65,7 @@ namespace JALRERA.Tests
 			var kajita = Characters.GetKajita();
 			Items.GetRow(ItemID.TimeSmooth).Add(1);
 			_game.Tap("menuStaff");
-			System.Func<Button> row = () => Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == "_btnStaff" && b.transform.parent.GetComponentInChildren<Text>() != null
-				&& b.transform.parent.GetComponentsInChildren<Text>().Any(t => t.name == "_txtName" && t.text == kajita.Name));
+			System.Func<Button> row = () => EngineFixture.InRow<Button>("_btnStaff", kajita.Name);
 			_game.RunUntil(() => row() != null, 10f);
 			Assert.True(row().Tap());
 			_game.Run(2f);

@@ -56,11 +56,13 @@ namespace JALRERA.Hostesses.Talk
 		{
 			var endGame = FindObjectOfType<UtageTalkEndGame>();
 			if (endGame != null) endGame.ShowFinish();
-			else
-			{
-				SoundManager.PlayBGM("Home", 0.9f);
-				UIManager.LoadScene("Home", false, 0f);
-			}
+			else ReturnHome();
+		}
+
+		protected static void ReturnHome()
+		{
+			SoundManager.PlayBGM("Home", 0.9f);
+			UIManager.LoadScene("Home", false, 0f);
 		}
 	}
 
@@ -155,8 +157,7 @@ namespace JALRERA.Hostesses.Talk
 				{
 					TutorialManager.SubIndex = TutorialSubIndex.CabaretMenuStart;
 					Close();
-					SoundManager.PlayBGM("Home", 0.9f);
-					UIManager.LoadScene("Home", false, 0f);
+					ReturnHome();
 				}
 				else
 				{
