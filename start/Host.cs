@@ -141,7 +141,15 @@ public class Host
 			if (item.IsEnum && _layout["values"].ContainsKey(key))
 				foreach (JsonData v in _layout["values"][key]) list.Add(Enum.Parse(item, (string)v));
 			else
-				for (int i = 0; i < count; i++) list.Add(Value(owner, item, name + i, key + "[]", path));
+				for (int i = 0; i < count; i++) list.Add(Set(Value(owner, item, name + i, key + "[]", path), key + "[" + i + "]"));
+			// toggles of one choice share a group, the first one on
+			if (item == typeof(Toggle) && _layout["groups"].ContainsKey(key))
+			{
+				var group = new GameObject(name + "Group").AddComponent<ToggleGroup>();
+				group.transform.SetParent(owner.transform, false);
+				foreach (Toggle toggle in list) toggle.group = group;
+				((Toggle)list[0]).isOn = true;
+			}
 			if (!type.IsArray) return list;
 			var array = Array.CreateInstance(item, count);
 			list.CopyTo(array, 0);
@@ -160,14 +168,28 @@ public class Host
 			child.transform.SetParent(block != null ? parent.Find(block) : parent, false);
 			if (_layout["components"].ContainsKey(key))
 				foreach (JsonData extra in _layout["components"][key]) Fill(child.AddComponent(FindType((string)extra)), path);
-			if (type == typeof(GameObject)) return child;
-			if (typeof(Transform).IsAssignableFrom(type)) return child.transform;
+			if (type == typeof(GameObject)) return Set(child, key);
+			if (typeof(Transform).IsAssignableFrom(type)) return Set(child.transform, key);
 			if (type.IsAbstract) return null;
 			var component = child.AddComponent(type);
 			if (!path.Contains(type)) Fill(component, path);
-			return component;
+			return Set(component, key);
 		}
 		return null;
+	}
+
+	/// <summary>The starting state the scene file gives an object: "active" for the object, else a member of the component.</summary>
+	object Set(object value, string key)
+	{
+		if (value == null || !_layout["set"].ContainsKey(key)) return value;
+		foreach (string member in _layout["set"][key].Keys)
+		{
+			bool on = (bool)_layout["set"][key][member];
+			if (member == "active") (value as GameObject ?? ((Component)value).gameObject).SetActive(on);
+			else if (value.GetType().GetProperty(member) != null) value.GetType().GetProperty(member).SetValue(value, on);
+			else value.GetType().GetField(member).SetValue(value, on);
+		}
+		return value;
 	}
 
 	/// <summary>Wires the buttons the editor wires: object name to a method of a scene class.</summary>
@@ -193,10 +215,21 @@ public class Host
 		button.onClick.AddPersistentListener(_ => method.Invoke(target, parts.Length > 2 ? new object[] { parts[2] } : new object[0]));
 	}
 
-	/// <summary>Runs the frames of the given time, wiring new buttons and giving the network time to answer.</summary>
+	/// <summary>A press as a finger gives it: pointer down, held for the time (a long press by default), then up and the click.</summary>
+	public bool Press(Button button, float seconds = 1f)
+	{
+		if (button == null || !button.IsActive() || !button.interactable) return false;
+		var trigger = button.GetComponent<UniRx.Triggers.ObservableEventTrigger>();
+		trigger?.Raise("PointerDown");
+		Run(seconds);
+		trigger?.Raise("PointerUp");
+		return button.Tap();
+	}
+
+	/// <summary>Runs the frames of the given time, wiring new buttons and giving the network time to answer; a quit ends the frames.</summary>
 	public void Run(float seconds)
 	{
-		for (float t = 0; t < seconds; t += 1f / 30f)
+		for (float t = 0; t < seconds && !Application.QuitRequested; t += 1f / 30f)
 		{
 			Frame.Step();
 			WireButtons();

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-	const string Help = "commands: screen | tap <name or path> | type <name> <text> | back | pause | resume | frames <n> | wait <seconds> | quit";
+	const string Help = "commands: screen | tap <name or path>[#n] | press <name or path>[#n] (long press) | type <name> <text> | back | pause | resume | frames <n> | wait <seconds> | quit";
 
 	public static void Main(string[] args)
 	{
@@ -21,14 +21,15 @@ public static class Program
 		host.Run(3f);
 		Console.WriteLine(Help);
 		string line;
-		while ((line = Console.ReadLine()) != null)
+		while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
 		{
 			var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) continue;
 			switch (words[0])
 			{
 				case "screen": Screen(); break;
-				case "tap": Console.WriteLine(Tap(line.Trim().Substring(4)) ? "tapped" : "no such active button or toggle"); host.Run(2f); break;
+				case "tap": Console.WriteLine(Tap(host, line.Trim().Substring(4)) ? "tapped" : "no such active button or toggle"); host.Run(2f); break;
+				case "press": Console.WriteLine(host.Press(Find<Button>(line.Trim().Substring(6))) ? "pressed" : "no such active button"); host.Run(2f); break;
 				case "type": Console.WriteLine(Type(words[1], words.Length > 2 ? words[2] : "") ? "typed" : "no such input field"); host.Run(0.5f); break;
 				case "back": Input.Press(KeyCode.Escape); host.Run(1f); break;
 				case "pause": Frame.Pause(true); host.Run(0.1f); break;
@@ -52,9 +53,19 @@ public static class Program
 
 	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
+	/// <summary>The n-th (from 1, after '#') active component whose path ends in the given whole segments.</summary>
 	static T Find<T>(string name) where T : Component
 	{
-		return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name || PathOf(c.transform).EndsWith(name));
+		int hash = name.LastIndexOf('#'), n = 1;
+		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
+		return UnityEngine.Object.FindObjectsOfType<T>().Where(c => ("/" + PathOf(c.transform)).EndsWith("/" + name)).ElementAtOrDefault(n - 1);
+	}
+
+	/// <summary>Paths, with #n where several objects share one.</summary>
+	static string[] Paths<T>(System.Collections.Generic.IEnumerable<T> components) where T : Component
+	{
+		var paths = components.Select(c => PathOf(c.transform)).ToArray();
+		return paths.Select((p, i) => paths.Count(q => q == p) > 1 ? p + "#" + paths.Take(i + 1).Count(q => q == p) : p).ToArray();
 	}
 
 	static void Screen()
@@ -64,18 +75,22 @@ public static class Program
 		foreach (var dialog in UnityEngine.Object.FindObjectsOfType<JALRERA.UI.Dialog>()) Console.WriteLine("dialog: " + PathOf(dialog.transform));
 		foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
 			Console.WriteLine("text   " + PathOf(text.transform) + ": " + text.text.Replace("\n", " "));
-		foreach (var button in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.interactable))
-			Console.WriteLine("button " + PathOf(button.transform));
-		foreach (var toggle in UnityEngine.Object.FindObjectsOfType<Toggle>())
-			Console.WriteLine("toggle " + PathOf(toggle.transform) + (toggle.isOn ? " [on]" : " [off]"));
+		var buttons = UnityEngine.Object.FindObjectsOfType<Button>();
+		var buttonPaths = Paths(buttons);
+		for (int i = 0; i < buttons.Length; i++)
+			if (buttons[i].interactable) Console.WriteLine("button " + buttonPaths[i]);
+		var toggles = UnityEngine.Object.FindObjectsOfType<Toggle>();
+		var togglePaths = Paths(toggles);
+		for (int i = 0; i < toggles.Length; i++)
+			Console.WriteLine("toggle " + togglePaths[i] + (toggles[i].isOn ? " [on]" : " [off]"));
 		foreach (var field in UnityEngine.Object.FindObjectsOfType<InputField>())
 			Console.WriteLine("input  " + PathOf(field.transform) + ": " + field.text);
 	}
 
-	static bool Tap(string name)
+	static bool Tap(Host host, string name)
 	{
 		var button = Find<Button>(name);
-		if (button != null) return button.Tap();
+		if (button != null) return host.Press(button, 1f / 30f);
 		var toggle = Find<Toggle>(name);
 		return toggle != null && toggle.Tap();
 	}

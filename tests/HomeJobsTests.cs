@@ -32,7 +32,7 @@ namespace JALRERA.Tests
 				_game.RunUntil(() => EngineFixture.Scenes().Length == 1, 10f);
 				Assert.Equal(new[] { "Home" }, EngineFixture.Scenes());
 			}
-			foreach (var menu in new[] { "Gacha", "Casino", "Option", "Line", "Credit" })
+			foreach (var menu in new[] { "Gacha", "Casino", "Option", "Line" })
 			{
 				_game.Tap("menu" + menu);
 				Assert.Equal(new[] { "Home", menu }, EngineFixture.Scenes());
@@ -59,6 +59,12 @@ namespace JALRERA.Tests
 			_game.Tap("_btnPurchase");
 			Assert.Equal(0, DataManager.SaveData.Dia);
 			Assert.DoesNotContain(Object.FindObjectsOfType<Text>(), t => t.text.Contains("追加しました"));
+
+			// the list's close ends the scene, back to Home with its menu
+			_game.Tap("_btnClose");
+			_game.RunUntil(() => EngineFixture.Scenes().Length == 1, 10f);
+			Assert.Equal(new[] { "Home" }, EngineFixture.Scenes());
+			Assert.NotNull(EngineFixture.Active<Button>("menuCredit"));
 		}
 
 		[Fact]
@@ -177,21 +183,22 @@ namespace JALRERA.Tests
 		{
 			DataManager.SaveData.Money = 25000;
 			_game.Tap("menuShop");
-			_game.RunUntil(() => EngineFixture.InRow<Button>("_btnPurchaseAvatar", "Avatar 1") != null, 15f);
-			Assert.True(EngineFixture.InRow<Button>("_btnPurchaseAvatar", "Avatar 1").Tap());
-			_game.Run(1f);
-			_game.Tap("_btnAvatarMoney");
-			Assert.Equal(5000, DataManager.SaveData.Money);
-			Assert.True(Presents.Rows().Find(p => p.ID == "ID_11").IsAvatarPurchared("ID_1"));
-
-			EngineFixture.Active<Toggle>("_toggleBanners0").isOn = true;
-			_game.Run(1f);
+			_game.RunUntil(() => EngineFixture.InRow<Button>("_btnPurchaseMoney", "Gift 1") != null, 15f);
 			Assert.True(EngineFixture.InRow<Button>("_btnPurchaseMoney", "Gift 1").Tap());
 			_game.Run(1f);
 			_game.Tap("_btnYes");
 			Assert.Equal(1, Presents.Rows().Find(p => p.ID == "ID_1").HoldCount());
+			Assert.Equal(24000, DataManager.SaveData.Money);
+
+			Assert.True(EngineFixture.Active<Toggle>("_toggleBanners1").Tap());
+			_game.Run(1f);
+			Assert.True(EngineFixture.InRow<Button>("_btnPurchaseAvatar", "Avatar 1").Tap());
+			_game.Run(1f);
+			_game.Tap("_btnAvatarMoney");
 			Assert.Equal(4000, DataManager.SaveData.Money);
+			Assert.True(Presents.Rows().Find(p => p.ID == "ID_11").IsAvatarPurchared("ID_1"));
 		}
+
 
 		[Fact]
 		public void GachaMovieOfferRunsTheAdHandshakeAndGivesFiveTickets()

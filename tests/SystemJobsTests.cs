@@ -54,7 +54,7 @@ namespace JALRERA.Tests
 		public void PauseSchedulesTheCastNotificationsAndResumeClearsThem()
 		{
 			Frame.Pause(true);
-			Assert.Equal(new[] { "Rui|Rui misses you.|3600", "Rui|Rui misses you.|10800" }, AndroidNotificationManager.Instance.Scheduled);
+			Assert.Equal(new[] { "Rui|Rui misses you.|86400", "Rui|Rui misses you.|259200" }, AndroidNotificationManager.Instance.Scheduled);
 			Frame.Pause(false);
 			Assert.Empty(AndroidNotificationManager.Instance.Scheduled);
 		}
@@ -67,7 +67,14 @@ namespace JALRERA.Tests
 			_game.Tap("menuStaff");
 			System.Func<Button> row = () => EngineFixture.InRow<Button>("_btnStaff", kajita.Name);
 			_game.RunUntil(() => row() != null, 10f);
-			Assert.True(row().Tap());
+			// a long press opens the member's detail instead of the work list
+			Assert.True(_game.Host.Press(row()));
+			_game.Run(1f);
+			Assert.NotNull(EngineFixture.Active<StaffDetail>("StaffDetail(Clone)"));
+			Assert.Null(EngineFixture.Active<Button>("_btnWorkings"));
+			EngineFixture.Active<StaffDetail>("StaffDetail(Clone)").Dismiss();
+			_game.Run(1f);
+			Assert.True(_game.Host.Press(row(), 1f / 30f));
 			_game.Run(2f);
 			_game.Tap("_btnWorkings");
 			_game.Tap("_btnYes");

@@ -100,6 +100,7 @@ namespace JALRERA.Hostesses
             // UniRx emits each toggle's current value on subscribe, so the handlers above have
             // already run once; this puts the tab back to presents afterwards.
             _shopType = ShopType.Present;
+            ContentsUpdate(_castsRow);
         }
 
         public void ContentsUpdate(CastsRow castsRow)

@@ -83,6 +83,7 @@ namespace JALRERA.Hostesses
 
             //  初期バナー
             this._shopType = ShopType.Present;
+            this.ContentsUpdate(this._castsRow);
         }
 
         #endregion

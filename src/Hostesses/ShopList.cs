@@ -113,6 +113,9 @@ namespace JALRERA.Hostesses
                             }
                         });
                 });
+            //  初期バナー
+            this._shopType = ShopType.Present;
+            this.ContentsUpdate();
         }
 
 

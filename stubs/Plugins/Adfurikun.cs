@@ -7,14 +7,15 @@ using UnityEngine;
 public class AdfurikunUtility : MonoBehaviour
 {
 	public static readonly System.Collections.Generic.List<string> Calls = new System.Collections.Generic.List<string>();
-	public void showBannerAd(int index) { Calls.Add("showBannerAd " + index); }
-	public void hideBannerAd(int index) { Calls.Add("hideBannerAd " + index); }
-	public void showIntersAd(GameObject source, int index) { Calls.Add("showIntersAd " + index); }
+	static void Log(string call) { Calls.Add(call); Debug.Log("Adfurikun: " + call); }
+	public void showBannerAd(int index) { Log("showBannerAd " + index); }
+	public void hideBannerAd(int index) { Log("hideBannerAd " + index); }
+	public void showIntersAd(GameObject source, int index) { Log("showIntersAd " + index); }
 
 	/// <summary>Plays a movie that ends at once: sends each status to source.callback as the SDK does.</summary>
 	internal static void PlayMovie(MonoBehaviour host, GameObject source, string callback, string kind, params int[] statuses)
 	{
-		Calls.Add("play " + kind);
+		Log("play " + kind);
 		host.StartCoroutine(Answer(source, callback, kind, statuses));
 	}
 

@@ -34,7 +34,7 @@ public class AndroidNotificationManager
 		Scheduled.Add(title + "|" + message + "|" + seconds);
 		return Scheduled.Count;
 	}
-	public void CancelAllLocalNotifications() { Scheduled.Clear(); }
+	public void CancelAllLocalNotifications() { Debug.Log("Notifications cancelled: " + Scheduled.Count); Scheduled.Clear(); }
 }
 
 public enum AN_Permission { WRITE_EXTERNAL_STORAGE }

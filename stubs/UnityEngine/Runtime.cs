@@ -48,7 +48,7 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild = true;
+		public static bool isDebugBuild = false;
 		/// <summary>Where log lines go; null keeps them quiet.</summary>
 		public static Action<string> Output = Console.Error.WriteLine;
 		public static void Log(object message) { Output?.Invoke(message == null ? "Null" : message.ToString()); }
