@@ -20,8 +20,9 @@ messages = {"Home": ["Default"], "Gacha": ["Default", "Adsense", "Adsensed"], "S
             "Shop": ["Default"], "Work": ["Default"]}
 t["CharacterMessage"] = [dict(ID="%s_%s" % (s, k), Scene=s, Key=k, CharacterName="Yui", CharacterPost="Manager", Message="<name>, %s %s." % (s, k)) for s, ks in messages.items() for k in ks]
 t["Dias"] = [dict(ID="ID_%d" % k, Count=c, FreeCount=0, Price=p, Identifier="credit_%d" % c, Special=k == 1, Description="%d credits" % c) for k, (c, p) in enumerate([(5, 120), (30, 600), (70, 1200)], 1)]
+# Credits come from billing and rewards, not from the item shop.
 items = [("Ticket recovery", 1, 3), ("Time smooth", 1, 1), ("Boys mediator", 1, 5), ("Slot auto play", 1, 5), ("Gacha ticket", 1, 2), ("Credit", 1, 0), ("Money", 1, 0), ("Movie reward", 1, 0)]
-t["Items"] = [dict(ID="ID_%d" % k, Name=n, Description=n, UseDescription=n, Value=v, Dia=d, ShopEnable=True, Limit=0) for k, (n, v, d) in enumerate(items, 1)]
+t["Items"] = [dict(ID="ID_%d" % k, Name=n, Description=n, UseDescription=n, Value=v, Dia=d, ShopEnable=n != "Credit", Limit=0) for k, (n, v, d) in enumerate(items, 1)]
 t["LoginBonus"] = [dict(ID="ID_%d" % d, Days=d, ItemID="ID_%d" % [5, 2, 1, 5, 4, 2, 3][d - 1], Value=1 + d // 3) for d in range(1, 8)]
 t["MoneyItems"] = [dict(ID="ID_%d" % lv, Level=lv, Value=lv * 2, Money=lv * 5000, Rate=100) for lv in range(1, 6)]
 t["Notifications"] = [dict(ID="%s_%d" % (i, d), CastID=i, Days=d, Message="%s misses you." % n) for i, n, _ in casts for d in (1, 3)]

@@ -145,6 +145,7 @@ namespace JALRERA.Tests
 			DataManager.SaveData.AddDia(3);
 			_game.Tap("menuItem");
 			_game.RunUntil(() => EngineFixture.InRow<Button>("_btnPurchase", "Gacha ticket") != null, 10f);
+			Assert.Null(EngineFixture.InRow<Button>("_btnPurchase", "Credit"));
 			Assert.True(EngineFixture.InRow<Button>("_btnPurchase", "Gacha ticket").Tap());
 			_game.Run(1f);
 			_game.Tap("_btnYes");
