@@ -60,9 +60,12 @@ public class Host
 	{
 		string mapped = Lookup("scenes", sceneName.Split('_')[0]) ?? sceneName + "Scene";
 		var root = Build(FindType(mapped), sceneName);
+		// the scene's other objects are built inside it, waking with it once all are filled
+		root.SetActive(false);
 		if (_layout["sceneObjects"].ContainsKey(sceneName.Split('_')[0]))
 			foreach (JsonData extra in _layout["sceneObjects"][sceneName.Split('_')[0]])
-				Build(FindType((string)extra), (string)extra).transform.SetParent(root.transform, false);
+				Build(FindType((string)extra), (string)extra, root.transform);
+		root.SetActive(true);
 		if (_layout["sceneButtons"].ContainsKey(sceneName))
 			foreach (string name in _layout["sceneButtons"][sceneName].Keys)
 			{
@@ -100,10 +103,11 @@ public class Host
 	}
 
 	/// <summary>An object carrying the class, its serialized fields filled; it wakes once filled.</summary>
-	public GameObject Build(Type type, string name)
+	public GameObject Build(Type type, string name, Transform parent = null)
 	{
 		var go = new GameObject(name);
 		go.AddComponent<RectTransform>();
+		if (parent != null) go.transform.SetParent(parent, false);
 		go.SetActive(false);
 		if (type != null) Fill(go.AddComponent(type), new List<Type>());
 		go.SetActive(true);

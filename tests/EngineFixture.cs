@@ -32,14 +32,14 @@ namespace JALRERA.Tests
 			JALRERA.Manager.DataManager.LoadSaveData();
 		}
 
-		/// <summary>A new player past the tutorial and today's bonuses, at Home.</summary>
-		public void CompletedPlayerAtHome()
+		/// <summary>A new player past the tutorial (and the talk menu's and slot's, unless asked) and today's bonuses, at Home.</summary>
+		public void CompletedPlayerAtHome(bool subTutorials = true)
 		{
 			NewPlayer();
 			var save = JALRERA.Manager.DataManager.SaveData;
 			save.ChangeName("Taro");
 			save.TutorialIndex = JALRERA.Manager.TutorialIndex.Complete;
-			save.TutorialSubIndex = JALRERA.Manager.TutorialSubIndex.Complete;
+			save.TutorialSubIndex = subTutorials ? JALRERA.Manager.TutorialSubIndex.Complete : JALRERA.Manager.TutorialSubIndex.CabaretMenuStart;
 			save.LastLoginDate = save.LastDailyBonusDate = DateTime.Today.ToShortDateString();
 			JALRERA.Hostesses.Characters.GetKajita().Get();
 			JALRERA.Manager.UIManager.LoadScene("Home", false, 0f);

@@ -1,7 +1,7 @@
 /*
  * Base of the panels shown over a screen. ShowContents creates the panel from its prefab on the
  * default canvas and shows it. Show plays ShowAnimation; Close plays CloseAnimation, whose end
- * calls CloseComplete, which hides the panel, runs the close callback and raises OnCloseComplete.
+ * calls CloseComplete, which raises OnCloseComplete, runs the close callback and hides the panel.
  * Dismiss closes the panel and then destroys it; the close button dismisses.
  */
 using DG.Tweening;
@@ -72,12 +72,15 @@ namespace JALRERA.UI
 
 		protected void CloseComplete ()
 		{
-			gameObject.SetActive (false);
+			// The callbacks still read the panel's rows, so it is hidden after them (unless shown again or destroyed).
 			var onClose = _onClose;
 			_onClose = null;
 			OnCloseComplete ();
 			if (onClose != null) {
 				onClose ();
+			}
+			if (this != null && !IsShown) {
+				gameObject.SetActive (false);
 			}
 		}
 	}

@@ -288,7 +288,22 @@ namespace UnityEngine
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public float speed = 1f;
 		public RuntimeAnimatorController runtimeAnimatorController;
-		public void SetTrigger(string name) { Played.Add(name); }
+		float _stateUntil;
+		/// <summary>A trigger enters the state of its name, which plays for two seconds before the machine returns to Normal.</summary>
+		public void SetTrigger(string name)
+		{
+			Played.Add(name);
+			Enter("Base Layer." + name);
+			if (_stateUntil <= Time.time) Frame.EndOfFrame += ReturnToNormal;
+			_stateUntil = Time.time + 2f;
+		}
+		void ReturnToNormal()
+		{
+			if (Time.time < _stateUntil) return;
+			Frame.EndOfFrame -= ReturnToNormal;
+			Enter("Base Layer.Normal");
+		}
+		void Enter(string state) { foreach (var b in behaviours.ToArray()) b.OnStateEnter(this, new AnimatorStateInfo { fullPath = state }, 0); }
 		public void ResetTrigger(string name) { }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }

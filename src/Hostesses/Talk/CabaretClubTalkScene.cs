@@ -1,8 +1,8 @@
 /*
  * The talk scenes: CabaretClubTalkScene is the scene class of each cast's talk scene, and the
  * Utage views run a scenario label through the AdvEngine, then hand on: a finished talk ends
- * through UtageTalkEndGame.ShowFinish, a tutorial step advances TutorialManager's index, and a
- * replay returns to the cast screen.
+ * through UtageTalkEndGame.ShowFinish, a tutorial step advances TutorialManager's index (the
+ * slot tutorial's steps its sub index), and a replay returns to the cast screen.
  */
 using System;
 using UnityEngine;
@@ -66,15 +66,26 @@ namespace JALRERA.Hostesses.Talk
 		}
 	}
 
-	/// <summary>A talk with the current cast: it takes a club ticket and raises the cast's point and love.</summary>
+	/// <summary>
+	/// A talk with the current cast: it takes a club ticket, plays the cast's scenario, then offers an
+	/// order (its price paid, its point to the cast) and a present (taken from the held ones, or an
+	/// outfit released for the cast; it raises love), each shown on the heart gauge. During the slot
+	/// tutorial it leads from Home into the casino and on to the slot instead.
+	/// </summary>
 	public class UtageTalkMainGame : UtageTalkView
 	{
-		public const int TalkPoint = 10;
 		public const int TalkLove = 10;
+
+		[SerializeField] HeartGauge _heartGauge;
 
 		public void OpenStartGreetings()
 		{
 			Open();
+			if (TutorialManager.IsSlotTutorialStart())
+			{
+				OpenSlotTutorial();
+				return;
+			}
 			if (DataManager.SaveData.CabaretClubTicket <= 0)
 			{
 				Dialog.Create(DialogStyle.OK, "「キャバクラチケット」が\n足りません。", _ => FinishTalk()).Show();
@@ -84,12 +95,72 @@ namespace JALRERA.Hostesses.Talk
 			CastData data = Casts.CurrentData();
 			PlayScenario(string.Format("{0}_{1}", data.CastID, data.ScenarioLevel), () =>
 			{
-				data.Point += TalkPoint;
-				data.Love += TalkLove;
-				data.LevelUP();
-				Close();
-				FinishTalk();
+				_heartGauge.CurrentCastData = data;
+				_heartGauge.InitialGaugeValues();
+				ShowOrders(data);
 			});
+		}
+
+		/// <summary>The slot tutorial's steps: HomeSlot goes on into the casino, SlotEntrance on to the slot at the first stake.</summary>
+		void OpenSlotTutorial()
+		{
+			PlayScenario("Tutorial_" + TutorialManager.SubIndex.ToString("G"), () =>
+			{
+				if (TutorialManager.SubIndex == TutorialSubIndex.HomeSlot)
+				{
+					TutorialManager.SubIndex = TutorialSubIndex.SlotEntrance;
+					UIManager.LoadScene("Casino", true, 0f, true, OpenSlotTutorial);
+					return;
+				}
+				TutorialManager.SubIndex = TutorialSubIndex.Slot;
+				Close();
+				UIManager.LoadScene("Slot", false, 0f, true, () => FindObjectOfType<SlotScene>().SelectedRate = SlotRate.Rate_100);
+			});
+		}
+
+		void ShowOrders(CastData data)
+		{
+			bool chosen = false;
+			var orders = OrderList.ShowContents();
+			orders.SelectedOrdersRow = row =>
+			{
+				chosen = true;
+				Destroy(orders.gameObject);
+				if (!row.Purchase())
+				{
+					Dialog.ShowMoneyConform().OnComplete = _ => ShowOrders(data);
+					return;
+				}
+				_heartGauge.AnimationComplete = () => ShowPresents(data);
+				_heartGauge.GetGaugeValues(row.Point);
+			};
+			// closed without a choice: on to the presents
+			orders.OnCloseComplete += () => SystemManager.CallWaitForOneFrame(() => { if (!chosen) ShowPresents(data); });
+		}
+
+		void ShowPresents(CastData data)
+		{
+			bool chosen = false;
+			var presents = PresentList.ShowContents();
+			presents.ContentsUpdate(Casts.CurrentRow());
+			presents.OnSelectedPresentsRow = row =>
+			{
+				chosen = true;
+				Destroy(presents.gameObject);
+				if (row.IsAvatar) CastAvatars.GetRowFromPresentID(row.ID).Release(data.CastID);
+				else row.Use();
+				_heartGauge.AnimationComplete = () => EndMenu(data);
+				_heartGauge.GetGaugeValues(-1, TalkLove);
+			};
+			presents.OnCloseComplete += () => SystemManager.CallWaitForOneFrame(() => { if (!chosen) EndMenu(data); });
+		}
+
+		void EndMenu(CastData data)
+		{
+			TutorialManager.CabaretMenuComplete();
+			data.LevelUP();
+			Close();
+			FinishTalk();
 		}
 	}
 
@@ -177,6 +248,8 @@ namespace JALRERA.Hostesses.Talk
 			{
 				TutorialManager.SubIndex = TutorialSubIndex.Complete;
 				Close();
+				// on to the casino, now with its stakes, as the slot's finish goes there
+				UIManager.LoadScene("Casino", false, 0f, true, () => UIManager.LoadScene("Home", true, 0f, false, () => UIManager.CurrentSceneSet("Casino")));
 			});
 		}
 	}
