@@ -39,7 +39,7 @@ namespace JALRERA.Tests
 			var save = JALRERA.Manager.DataManager.SaveData;
 			save.ChangeName("Taro");
 			save.TutorialIndex = JALRERA.Manager.TutorialIndex.Complete;
-			save.TutorialSubIndex = subTutorials ? JALRERA.Manager.TutorialSubIndex.Complete : JALRERA.Manager.TutorialSubIndex.CabaretMenuStart;
+			if (subTutorials) save.TutorialSubIndex = JALRERA.Manager.TutorialSubIndex.Complete;
 			save.LastLoginDate = save.LastDailyBonusDate = DateTime.Today.ToShortDateString();
 			JALRERA.Hostesses.Characters.GetKajita().Get();
 			JALRERA.Manager.UIManager.LoadScene("Home", false, 0f);
