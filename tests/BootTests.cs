@@ -1,8 +1,4 @@
 using System.IO;
-using System.Linq;
-using JALRERA.Hostesses;
-using JALRERA.Manager;
-using Xunit;
 
 namespace JALRERA.Tests
 {

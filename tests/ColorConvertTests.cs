@@ -1,5 +1,4 @@
 using live2d.framework;
-using Xunit;
 
 namespace JALRERA.Tests
 {

@@ -1,10 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
-using JALRERA.Hostesses;
-using JALRERA.Manager;
-using UnityEngine;
-using Xunit;
 
 namespace JALRERA.Tests
 {

@@ -1,9 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 namespace JALRERA.Tests
 {

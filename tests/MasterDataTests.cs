@@ -1,9 +1,4 @@
 using System.IO;
-using System.Linq;
-using JALRERA.Manager;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 namespace JALRERA.Tests
 {

@@ -1,10 +1,3 @@
-using System.Linq;
-using JALRERA.Hostesses;
-using JALRERA.Manager;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
-
 namespace JALRERA.Tests
 {
 	[Collection("engine")]

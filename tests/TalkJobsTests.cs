@@ -1,11 +1,5 @@
-using System.Linq;
-using JALRERA.Hostesses;
 using JALRERA.Hostesses.Talk;
-using JALRERA.Manager;
-using UnityEngine;
-using UnityEngine.UI;
 using Utage;
-using Xunit;
 
 namespace JALRERA.Tests
 {
