@@ -66,11 +66,13 @@ public class Host
 			foreach (JsonData extra in _layout["sceneObjects"][sceneName.Split('_')[0]])
 				Build(FindType((string)extra), (string)extra, root.transform);
 		root.SetActive(true);
+		// the scene's buttons sit in its main canvas, which the scene disables while another is current
+		var canvas = root.transform.Find("_mainCanvas") ?? root.transform;
 		if (_layout["sceneButtons"].ContainsKey(sceneName))
 			foreach (string name in _layout["sceneButtons"][sceneName].Keys)
 			{
 				var button = new GameObject(name).AddComponent<Button>();
-				button.transform.SetParent(root.transform, false);
+				button.transform.SetParent(canvas, false);
 				Wire(button, (string)_layout["sceneButtons"][sceneName][name]);
 			}
 	}

@@ -53,12 +53,20 @@ public static class Program
 
 	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
+	/// <summary>The engine gives no taps to what lies under a disabled canvas.</summary>
+	static bool Shown(Component c)
+	{
+		for (var t = c.transform; t != null; t = t.parent)
+			if (t.GetComponent<Canvas>() != null && !t.GetComponent<Canvas>().enabled) return false;
+		return true;
+	}
+
 	/// <summary>The n-th (from 1, after '#') active component whose path ends in the given whole segments.</summary>
 	static T Find<T>(string name) where T : Component
 	{
 		int hash = name.LastIndexOf('#'), n = 1;
 		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
-		return UnityEngine.Object.FindObjectsOfType<T>().Where(c => ("/" + PathOf(c.transform)).EndsWith("/" + name)).ElementAtOrDefault(n - 1);
+		return UnityEngine.Object.FindObjectsOfType<T>().Where(Shown).Where(c => ("/" + PathOf(c.transform)).EndsWith("/" + name)).ElementAtOrDefault(n - 1);
 	}
 
 	/// <summary>Paths, with #n where several objects share one.</summary>
@@ -75,15 +83,15 @@ public static class Program
 		foreach (var dialog in UnityEngine.Object.FindObjectsOfType<JALRERA.UI.Dialog>()) Console.WriteLine("dialog: " + PathOf(dialog.transform));
 		foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
 			Console.WriteLine("text   " + PathOf(text.transform) + ": " + text.text.Replace("\n", " "));
-		var buttons = UnityEngine.Object.FindObjectsOfType<Button>();
+		var buttons = UnityEngine.Object.FindObjectsOfType<Button>().Where(Shown).ToArray();
 		var buttonPaths = Paths(buttons);
 		for (int i = 0; i < buttons.Length; i++)
 			if (buttons[i].interactable) Console.WriteLine("button " + buttonPaths[i]);
-		var toggles = UnityEngine.Object.FindObjectsOfType<Toggle>();
+		var toggles = UnityEngine.Object.FindObjectsOfType<Toggle>().Where(Shown).ToArray();
 		var togglePaths = Paths(toggles);
 		for (int i = 0; i < toggles.Length; i++)
 			Console.WriteLine("toggle " + togglePaths[i] + (toggles[i].isOn ? " [on]" : " [off]"));
-		foreach (var field in UnityEngine.Object.FindObjectsOfType<InputField>())
+		foreach (var field in UnityEngine.Object.FindObjectsOfType<InputField>().Where(Shown))
 			Console.WriteLine("input  " + PathOf(field.transform) + ": " + field.text);
 	}
 

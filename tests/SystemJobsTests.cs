@@ -28,7 +28,8 @@ namespace JALRERA.Tests
 			_game.Run(2f);
 
 			Assert.Equal(remaining - 1, DataManager.SaveData.SlotTodayRemainingRotateCount(today));
-			Assert.Contains("完全停止", EngineFixture.Active<Text>("_txtDebug").text);
+			// the debug text, hidden in a release build, still tells of the full stop
+			Assert.Contains("完全停止", EngineFixture.Active<Button>("_btnStart").transform.parent.GetComponentsInChildren<Text>(true).First(t => t.name == "_txtDebug").text);
 			// the stake is paid, and a winning pattern pays Payout times the stake
 			int won = DataManager.SaveData.Money - 900;
 			Assert.True(won == 0 && Items.GetRow(ItemID.GachaTicket).Count() >= tickets || won > 0 && won % 100 == 0, "money " + DataManager.SaveData.Money);
