@@ -57,7 +57,7 @@ public static class Program
 	static bool Shown(Component c)
 	{
 		for (var t = c.transform; t != null; t = t.parent)
-			if (t.GetComponent<Canvas>() != null && !t.GetComponent<Canvas>().enabled) return false;
+			if (t.GetComponent<Canvas>()?.enabled == false) return false;
 		return true;
 	}
 
