@@ -85,7 +85,7 @@ namespace JALRERA
 				if (_diasRow.Special) {
 					_txtTitle.GetComponent<uGUIRichOutline> ().effectColor = Colors.pink;
 					_txtDescription.GetComponent<uGUIRichOutline> ().effectColor = Colors.pink;
-					_txtTitle.GetComponent<uGUIRichOutline> ().effectColor = Colors.pink;
+					_txtPrice.GetComponent<uGUIRichOutline> ().effectColor = Colors.pink;
 
 				}
 			}

@@ -368,12 +368,13 @@ namespace JALRERA.Hostesses
 		/// <summary>
 		/// The point bar grows rightward by moving anchorMax.x to percent. The love bar grows
 		/// leftward from the right edge by moving anchorMin.x to 1 - percent, with its position
-		/// reset to zero. A percent of 1 or more shows "MAX", and IsOver is written only when it
-		/// changes.
+		/// reset to zero. A percent of 1 or more shows "MAX" with a full bar, and IsOver is written
+		/// only when it changes.
 		/// </summary>
 		private void SetGaugeValues(bool isPoint, float percent)
 		{
 			bool isOver = 1f <= percent;
+			percent = Mathf.Min(percent, 1f);
 			if (isPoint)
 			{
 				_imgPointGauge.rectTransform.anchorMax = new Vector2(percent, 1);

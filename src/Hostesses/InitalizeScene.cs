@@ -108,7 +108,7 @@ namespace JALRERA.Hostesses
                 dialog.SetProgress(0f);
                 string error = string.Empty;
                 AssetBundles.LoadedAssetBundle asset = null;
-                while (asset == null && !string.IsNullOrEmpty(error))
+                while (asset == null && string.IsNullOrEmpty(error))
                 {
                     asset = AssetBundles.AssetBundleManager.GetLoadedAssetBundle("prefabs", out error);
 

@@ -32,6 +32,8 @@ namespace JALRERA.Hostesses
         [UnityEngine.SerializeField]
         UnityEngine.UI.Button   _btnArrow;
 
+        System.IDisposable      _arrowSubscription;
+
         #endregion
 
 
@@ -135,9 +137,11 @@ namespace JALRERA.Hostesses
             message = message.Replace("<name>", Manager.DataManager.SaveData.Name); //  <name>をプレイヤー名に置換
             _txtMessage.text = string.Empty;
 
-            // Only the first arrow tap in this call sets the flag and plays the sound.
+            // Only the first arrow tap in this call sets the flag and plays the sound; the previous
+            // call's arrow subscription is ended first.
             bool isSkip = false;    //    アロー押下中はスキップ
-            _btnArrow
+            if (_arrowSubscription != null) _arrowSubscription.Dispose();
+            _arrowSubscription = _btnArrow
                 .OnClickAsObservable()
                 .Subscribe(_ =>
                 {

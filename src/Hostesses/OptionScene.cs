@@ -124,6 +124,10 @@ namespace JALRERA.Hostesses
             {
                 OpenPlatformWebView(AppData.URL_SQ_INC);
             });
+            _btnWebAzana.OnClickAsObservable().Subscribe(_ =>
+            {
+                OpenPlatformWebView(AppData.URL_AZANA);
+            });
         }
 
         /// <summary>

@@ -50,6 +50,7 @@ namespace JALRERA.Hostesses
 
         PresentsRow                 _presentsRow;
         CastsRow                    _castsRow;
+        CompositeDisposable         _avatarSubscriptions = new CompositeDisposable();
 
         /// <summary>
         /// Starts as an empty handler, so it can be raised without a null check; it fires only
@@ -137,9 +138,11 @@ namespace JALRERA.Hostesses
                 _frameNormalButtons.SetActive(false);
                 _frameAvatarButtons.SetActive(true);
                 this._btnAvatarNo.gameObject.SetActive(true);
-                // These buttons belong only to the avatar layout, so they are subscribed here. The
-                // Dia button passes true and the money button false to Purchase, matching the Dia
-                // and money shortfall dialogs each one opens.
+                // These buttons belong only to the avatar layout, so they are subscribed here,
+                // in place of the previous showing's subscriptions. The Dia button passes true and
+                // the money button false to Purchase, matching the Dia and money shortfall dialogs
+                // each one opens.
+                _avatarSubscriptions.Clear();
                 this._btnAvatarCredit
                     .OnClickAsObservable()
                     .Subscribe(_ =>
@@ -156,7 +159,7 @@ namespace JALRERA.Hostesses
                             this.OnPurchaseComplete();
                         }
                         this.Dismiss();
-                    });
+                    }).AddTo(_avatarSubscriptions);
                 this._btnAvatarMoney
                     .OnClickAsObservable()
                     .Subscribe(_ =>
@@ -173,7 +176,7 @@ namespace JALRERA.Hostesses
                             this.OnPurchaseComplete();
                         }
                         this.Dismiss();
-                    });
+                    }).AddTo(_avatarSubscriptions);
                 // Cancel invokes the inherited close button's click handlers, so it closes the
                 // panel the same way the close button does.
                 this._btnAvatarNo
@@ -181,7 +184,7 @@ namespace JALRERA.Hostesses
                     .Subscribe(_ =>
                     {
                         this._btnClose.onClick.Invoke();
-                    });
+                    }).AddTo(_avatarSubscriptions);
             }
             else
             {
@@ -190,6 +193,7 @@ namespace JALRERA.Hostesses
                 _frameAvatarButtons.SetActive(false);
                 this._btnAvatarNo.gameObject.SetActive(false);
 
+                _txtDescription.gameObject.SetActive(true);
                 _txtDescription.text = this._presentsRow.Description;
                 // A present has one currency: IsMoney() sets the title, the enabled icon and the
                 // price together. For example, a money present shows the money icon and its Money

@@ -67,6 +67,7 @@ namespace JALRERA.Hostesses
 				_imgIconFrame.LoadingTexture("sprites/staff/iconframe", "Normal");
 				_imgTypeBG.LoadingTexture("sprites/staff/iconbackground", _charactersRow.BGType());
 				_imgBaseBG.LoadingTexture ("sprites/staff/background", _charactersRow.IsWorking() ? "Empty" : "Normal");
+				_workingsCondition.gameObject.SetActive(true);
 				_workingsCondition.CharactersRow = _charactersRow;
 			} else {
 				_workingsCondition.gameObject.SetActive(false);

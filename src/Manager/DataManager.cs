@@ -122,7 +122,8 @@ namespace JALRERA.Manager
 			var errors = new List<string>();
 			GetWWW(downloads, errors);
 			
-			instance.
+			IDisposable subscription = null;
+			subscription = instance.
 				UpdateAsObservable().
 					Select( _ => downloads.Count).
 						DistinctUntilChanged().
@@ -136,6 +137,7 @@ namespace JALRERA.Manager
 							// The remaining names join the failed ones, so the recursive retry
 							// fetches everything not yet stored.
 							errors.AddRange(downloads);
+							subscription.Dispose();
 							dialog.Dismiss();
 							dialog = UI.Dialog.Create(UI.DialogStyle.OK, "エラーが発生しました。\nネットワーク環境を確認して\n【リトライ】を押してください。");
 							dialog.SetButtonYes("リトライ", () => {
@@ -150,7 +152,7 @@ namespace JALRERA.Manager
 							SystemManager.CallWaitForOneFrame( () => {
 								dialog.Dismiss();
 								MasterData.DeploymentJsonData(version, instance._downloadData);
-								instance.OnDisableAsObservable();
+								subscription.Dispose();
 								if(onComplete != null) onComplete();
 							});
 						}

@@ -477,7 +477,7 @@ namespace JALRERA.Manager
 				// 1 or 0.
 				_blackFadePanel.color = fadeColor;
 				// 終了フラグを立てる
-				_isCloseScene = isFadeOut;
+				_isCloseScene = !isFadeOut;
 			}
 
 

@@ -189,6 +189,7 @@ namespace JALRERA.Slot
         /// Lamp, GoGo and SpineMaris effects reset the screen animation to SevenStop2.
         /// </summary>
         private bool _isBigStart;
+        private bool _isAllStop;
         /// <summary>
         /// Today's short date string, captured once in StartUp and passed to every daily counter
         /// call, so all calls in one session use the same day key.
@@ -544,6 +545,8 @@ namespace JALRERA.Slot
             _txtCredit.text = string.Empty;
             _txtCreditWin.enabled = false;
 
+            _isAllStop = false;
+
             // パターンの設定を行う。
             LotteryPattern();
             // LotteryPattern above must run before the reels start and before StopSlotReel(0),
@@ -687,10 +690,10 @@ namespace JALRERA.Slot
                         {
                             _spineSlotScreen.AnimationState.SetAnimation(0, "SevenStop1", false);
                             // The flag is set 0.1 s later, so later effects in this same list do
-                            // not yet force SevenStop2.
+                            // not yet force SevenStop2, and not once the reels have all stopped.
                             Manager.SystemManager.CallWaitForSeconds(0.1f, () =>
                             {
-                                _isBigStart = true;
+                                if (!_isAllStop) _isBigStart = true;
                             });
                         }
                         else if(effect.Value == "BigSeven")
@@ -762,6 +765,7 @@ namespace JALRERA.Slot
 
             // Cleared before the AllStop effects run, so they do not force SevenStop2.
             _isBigStart = false;
+            _isAllStop = true;
 
             _txtDebug.text += string.Format("\n完全停止 : ");
             // AllStop effects pass no index, so buttonIndex is -1 here.

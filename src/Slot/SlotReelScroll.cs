@@ -88,7 +88,7 @@ namespace JALRERA.Slot
 
 			// In the reverse case the last tile moves in front of the first, and currentItemNo is
 			// lowered before use so the index matches the tile's new offset.
-			while (anchoredPosition - diffPreFramePosition + itemHeight * 2 > 0) {
+			while (anchoredPosition - diffPreFramePosition > 0) {
 				diffPreFramePosition += itemScale;
 				SlotReelPattern drawnItemComponent = patternList.Last.Value; 
 				patternList.RemoveLast();

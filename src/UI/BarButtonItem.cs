@@ -47,7 +47,8 @@ namespace JALRERA.UI
 				_onClick = value;
 
 				// The listener reads _onClick at click time, so assigning null leaves a click that
-				// does nothing.
+				// does nothing. The listener from an earlier assignment is replaced, not added to.
+				_barButton.onClick.RemoveAllListeners ();
 				_barButton.onClick.AddListener (()=>{
 					if (_onClick != null){
 						_onClick ();

@@ -43,10 +43,9 @@ namespace JALRERA.UI
 					});
 				this._scrollRect.gameObject.UpdateAsObservable()
 					.Select(_=>_scrollState)
-					.DistinctUntilChanged()
 					.Subscribe(a=>{
-						// Because of DistinctUntilChanged, this velocity check runs only on the
-						// frame the state first becomes EndDrag.
+						// Checked every frame in EndDrag, so the state returns to Wait once the
+						// fling has stopped.
 						if (a == ScrollState.EndDrag){
 							if (_scrollRect.velocity.Equals(UnityEngine.Vector2.zero)){
 								_scrollState = ScrollState.Wait;

@@ -20,6 +20,7 @@ namespace JALRERA.Utility
 		public static readonly string URL_IMAGE_ICON = URL_APP_DOMAIN + "/images/icon.png";
 		public static readonly string URL_JSON_SQBANNERS = URL_APP_DOMAIN + "/banners/banners.json";
 		public static readonly string URL_SQ_INC = URL_APP_DOMAIN + "/company/index.html";
+		public static readonly string URL_AZANA = URL_APP_DOMAIN + "/azana/index.html";
 		public static readonly string URL_TWITTER = URL_APP_DOMAIN + "/twitter/index.html";
 		public static readonly string SHARE_MESSAGE = APP_NAME_FULL + " " + URL_APP_DOWNLOAD;
 	}
