@@ -36,6 +36,50 @@ namespace JALRERA.Tests
 		}
 
 		[Fact]
+		public void ATransitionAfterABlackFadeCoversTheScreenBeforeTheChange()
+		{
+			var panel = UIManager.Instance.transform.Find("_blackFadePanel").gameObject;
+			var transition = UIManager.Instance.GetComponentInChildren<EMTransition>();
+			transition.onTransitionComplete.AddListener(UIManager.Instance.OnTransitionComplete);
+			panel.SetActive(false);
+			float start = Time.time, covered = 0f;
+			UIManager.FadeInOutAnimation(() => covered = Time.time);
+			_game.Run(2f);
+			panel.SetActive(true);
+			transition.onTransitionComplete.RemoveAllListeners();
+			Assert.InRange(covered - start, transition.duration - 0.1f, transition.duration + 0.2f);
+		}
+
+		[Fact]
+		public void AFlungListIsPinnedToTheTopAgainOnceItHasStopped()
+		{
+			_game.Tap("menuCredit");
+			var scroll = Object.FindObjectOfType<CreditList>().GetComponentInChildren<ScrollRect>();
+			scroll.velocity = Vector2.one;
+			scroll.GetComponent<UniRx.Triggers.ObservableEventTrigger>().Raise("EndDrag");
+			_game.Run(0.1f);
+			scroll.verticalNormalizedPosition = 0.5f;
+			Assert.Equal(0.5f, scroll.verticalNormalizedPosition);
+
+			scroll.StopMovement();
+			_game.Run(0.1f);
+			scroll.verticalNormalizedPosition = 0.4f;
+			Assert.Equal(1f, scroll.verticalNormalizedPosition);
+		}
+
+		[Fact]
+		public void ABarButtonRunsItsLastActionOnceAClick()
+		{
+			var item = JALRERA.UI.BarButtonItem.Create();
+			int clicks = 0;
+			item.OnClick = () => clicks += 10;
+			item.OnClick = () => clicks++;
+			_game.Tap("_barButton");
+			Object.Destroy(item.gameObject);
+			Assert.Equal(1, clicks);
+		}
+
+		[Fact]
 		public void HeaderShowsTheTotals()
 		{
 			DataManager.SaveData.Money = 12345;
@@ -191,8 +235,18 @@ namespace JALRERA.Tests
 			_game.Tap("_btnAvatarMoney");
 			Assert.Equal(4000, DataManager.SaveData.Money);
 			Assert.True(Presents.Rows().Find(p => p.ID == "ID_11").IsAvatarPurchared("ID_1"));
-		}
 
+			// a panel filled more than once shows a present's description after an avatar, and buys once a tap
+			DataManager.SaveData.Money = 50000;
+			var detail = ShopDetail.ShowContents();
+			System.Action<string> fill = id => detail.ContentsUpdate(Presents.Rows().Find(p => p.ID == id), Casts.GetRow("ID_1"));
+			fill("ID_12");
+			fill("ID_1");
+			Assert.Contains(detail.GetComponentsInChildren<Text>(), t => t.text == "A gift");
+			fill("ID_12");
+			_game.Tap("_btnAvatarMoney");
+			Assert.Equal(30000, DataManager.SaveData.Money);
+		}
 
 		[Fact]
 		public void GachaMovieOfferRunsTheAdHandshakeAndGivesFiveTickets()
@@ -231,6 +285,9 @@ namespace JALRERA.Tests
 			foreach (var button in new[] { "_btnBanner", "_btnHowToUse", "_btnTweet", "_btnContuctUs" }) _game.Tap(button);
 			Assert.Equal(new[] { "http://localhost/", JALRERA.Utility.AppData.URL_APP_HOWTOUSE, JALRERA.Utility.AppData.URL_TWITTER }, Application.OpenedURLs.Take(3));
 			Assert.StartsWith("mailto:" + JALRERA.Utility.AppData.MAIL_SUPPORT + "?subject=", Application.OpenedURLs[3]);
+			// both thanks buttons open their pages
+			foreach (var button in new[] { "_btnWebSQ", "_btnWebAzana" }) _game.Tap(button);
+			Assert.Equal(new[] { JALRERA.Utility.AppData.URL_SQ_INC, JALRERA.Utility.AppData.URL_AZANA }, Application.OpenedURLs.Skip(4));
 
 			_game.Tap("_btnLine");
 			Assert.Equal("Share:Line", JALRERA.Utility.Analytics.Events.Last());

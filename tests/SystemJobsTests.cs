@@ -19,13 +19,21 @@ namespace JALRERA.Tests
 			_game.RunUntil(() => EngineFixture.Active<Button>("_rateButtons0") != null, 10f);
 			_game.Tap("_rateButtons0");
 			_game.RunUntil(() => EngineFixture.Active<Button>("_btnStart") != null, 10f);
+			// reels at rest keep their tiles from the top down, none pulled above the first
+			Assert.All(Object.FindObjectsOfType<JALRERA.Slot.SlotReelPattern>(), tile => Assert.True(tile.RectTransForm.anchoredPosition.y <= 0, tile.name));
 			string today = System.DateTime.Today.ToShortDateString();
 			int remaining = DataManager.SaveData.SlotTodayRemainingRotateCount(today);
 			int tickets = Items.GetRow(ItemID.GachaTicket).Count();
 
 			_game.Tap("_btnStart");
-			foreach (var stop in new[] { "_btnStops0", "_btnStops1", "_btnStops2" }) _game.Tap(stop);
-			_game.Run(2f);
+			foreach (var stop in new[] { "_btnStops0", "_btnStops1" }) _game.Tap(stop);
+			// Start tapped while the last reel still slides is ignored and locks nothing
+			Assert.True(EngineFixture.Active<Button>("_btnStops2").Tap());
+			Frame.Step();
+			_game.Tap("_btnStart");
+			Assert.True(EngineFixture.Active<Button>("_btnStart").interactable && EngineFixture.Active<Button>("_btnFinish").interactable);
+			// the tiles have followed each reel to its stop
+			Assert.All(Object.FindObjectsOfType<JALRERA.Slot.SlotReelScroll>(), reel => Assert.Equal(-reel.RollPosition.y, reel.patternList.First.Value.RectTransForm.anchoredPosition.y));
 
 			Assert.Equal(remaining - 1, DataManager.SaveData.SlotTodayRemainingRotateCount(today));
 			// the debug text, hidden in a release build, still tells of the full stop
@@ -97,6 +105,11 @@ namespace JALRERA.Tests
 		{
 			foreach (var id in new[] { "ID_1", "ID_2", "ID_3", "ID_4" }) Casts.GetData(id).ScenarioLevel = 13;
 			_game.Tap("menuCasino");
+			// one tap on the arrow of the unlock message, which follows the greeting, plays one sound
+			_game.RunUntil(() => Object.FindObjectsOfType<MessageWindow>().Any(w => w.MessageValue.StartsWith("Taro, Casino R")), 15f);
+			SoundManager.PlayedSE.Clear();
+			_game.Tap("_btnArrow");
+			Assert.Single(SoundManager.PlayedSE, "OK");
 			_game.RunUntil(() => Stake(1) != null && Stake(1).interactable, 15f);
 			Assert.True(Stake(1).interactable);
 			Assert.False(Stake(2).interactable);
@@ -134,6 +147,27 @@ namespace JALRERA.Tests
 		}
 
 		[Fact]
+		public void AFailedMovieForMoreSpinsLeavesTheFinishButtonOpen()
+		{
+			var save = DataManager.SaveData;
+			save.Money = 1000;
+			_game.Tap("menuCasino");
+			_game.Tap("_rateButtons0");
+			_game.RunUntil(() => EngineFixture.Active<Button>("_btnStart") != null, 10f);
+			save.SlotRotateCount = SaveData.SlotRotateLimit;
+			Random.InitState(1); // a draw that offers the movie
+			_game.Tap("_btnStart");
+			_game.RunUntil(() => EngineFixture.Active<Button>("btnYes") != null, 10f);
+			SystemManager.ADFMovie.setMovieRewardSrcObject(null); // no movie is prepared
+			_game.Tap("btnYes");
+			SystemManager.ADFMovie.setMovieRewardSrcObject(SystemManager.Instance.gameObject);
+			_game.Tap("btnYes");
+			Assert.False(EngineFixture.Active<Button>("_btnStart").interactable);
+			_game.Tap("_btnFinish");
+			Assert.Equal(new[] { "Home" }, EngineFixture.Scenes());
+		}
+
+		[Fact]
 		public void StaffSortPanelReordersTheStaffList()
 		{
 			Characters.GetRow("ID_3").Get();
@@ -144,13 +178,31 @@ namespace JALRERA.Tests
 			_game.RunUntil(() => Object.FindObjectsOfType<StaffListRow>().Length > 0, 10f);
 			var before = names();
 
-			_game.Tap("_btnSort");
-			Assert.True(EngineFixture.Active<Toggle>("_toggleOrders1").Tap());
+			SortStaff("_toggleOrders1");
 			Assert.Equal((int)StaffSort.SortOrder.DESC, PlayerPrefs.GetInt("SortOrder"));
-			EngineFixture.Active<StaffSort>("StaffSort(Clone)").Dismiss();
-			_game.Run(2f);
 			Assert.Equal(Characters.GetRow("ID_3").Name, names()[0]);
 			Assert.NotEqual(before, names());
+
+			// a long-pressed row reused for an unreleased member ignores a tap
+			var row = Object.FindObjectsOfType<StaffListRow>()[0];
+			Assert.True(_game.Host.Press(row.GetComponentInChildren<Button>()));
+			EngineFixture.Active<StaffDetail>("StaffDetail(Clone)").Dismiss();
+			SortStaff("_toggleHidden");
+			Assert.False(row.CharactersRow.IsRelease());
+			_game.Tap("_btnStaff");
+			Assert.Null(EngineFixture.Active<Button>("_btnWorkings"));
+
+			// reused for a released member again, it shows the work status
+			SortStaff("_toggleHidden");
+			Assert.NotNull(row.GetComponentInChildren<WorkingsCondition>());
+		}
+
+		void SortStaff(string toggle)
+		{
+			_game.Tap("_btnSort");
+			Assert.True(EngineFixture.Active<Toggle>(toggle).Tap());
+			EngineFixture.Active<StaffSort>("StaffSort(Clone)").Dismiss();
+			_game.Run(2f);
 		}
 
 		[Fact]

@@ -22,12 +22,18 @@ namespace JALRERA.Tests
 		[Fact]
 		public void StoryReplayFromTheCastAlbumPlaysTheChapterAndReturnsToTheCastScreen()
 		{
-			Casts.GetData("ID_1").ScenarioLevel = 4;
+			var cast = Casts.GetData("ID_1");
+			cast.ScenarioLevel = 4;
+			cast.Point = cast.ScenarioLevelsRow().Point * 2;
+			cast.Love = cast.ScenarioLevelsRow().Love * 2;
 			_game.Tap("menuCast");
 			_game.RunUntil(() => First("_btnContents", "CastListRow(Clone)") != null, 10f);
 			Assert.True(First("_btnContents", "CastListRow(Clone)").Tap());
 			_game.Run(2f);
 			_game.Tap("_btnAlbum");
+			// point and love past the level's thresholds fill the bars and no more
+			Assert.Equal(1f, EngineFixture.Active<Image>("_imgPointGauge").rectTransform.anchorMax.x);
+			Assert.Equal(0f, EngineFixture.Active<Image>("_imgLoveGauge").rectTransform.anchorMin.x);
 			Assert.True(First("_btnContents", "CastStoryRow(Clone)").Tap());
 			_game.Run(2f);
 			_game.Tap("_btnAllPlay");

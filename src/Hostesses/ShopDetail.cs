@@ -50,7 +50,7 @@ namespace JALRERA.Hostesses
 
         PresentsRow                 _presentsRow;
         CastsRow                    _castsRow;
-        CompositeDisposable         _avatarSubscriptions = new CompositeDisposable();
+        readonly CompositeDisposable _avatarSubscriptions = new CompositeDisposable();
 
         /// <summary>
         /// Starts as an empty handler, so it can be raised without a null check; it fires only

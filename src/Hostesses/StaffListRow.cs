@@ -103,9 +103,9 @@ namespace JALRERA.Hostesses
 
 			clickObserver.Subscribe (workings => {
 				// The click arrives on release, after the hold counter has run, so a long press
-				// sets isLongTap and this check skips the tap action. While isLongTap is false, an
-				// unreleased row is ignored.
-				if (_charactersRow.IsRelease() == !isLongTap) {
+				// sets isLongTap and this check skips the tap action. An unreleased row is always
+				// ignored.
+				if (_charactersRow.IsRelease() && !isLongTap) {
 					if (workings == null) {
 						SoundManager.PlaySE("OK");
 						var staffWorkingsList = TweenBaseObject<WorkingsList>.ShowContents();

@@ -189,6 +189,9 @@ namespace JALRERA.Slot
         /// Lamp, GoGo and SpineMaris effects reset the screen animation to SevenStop2.
         /// </summary>
         private bool _isBigStart;
+        /// <summary>
+        /// True from the full stop until the next spin, so a late BigStart leaves _isBigStart off.
+        /// </summary>
         private bool _isAllStop;
         /// <summary>
         /// Today's short date string, captured once in StartUp and passed to every daily counter
@@ -337,13 +340,13 @@ namespace JALRERA.Slot
             // スタートボタン
             _btnStart.OnClickAsObservable().Subscribe(_ =>
             {
-                // Both buttons are disabled before the spin. If FinishCheck stops the spin, they
-                // stay as FinishCheck or its dialogs leave them.
-                _btnStart.interactable = false;
-                _btnFinish.interactable = false;
-
                 if (IsStart == false)
                 {
+                    // Both buttons are disabled before the spin. If FinishCheck stops the spin, they
+                    // stay as FinishCheck or its dialogs leave them.
+                    _btnStart.interactable = false;
+                    _btnFinish.interactable = false;
+
                     StartSlotReel();
                 }
             });
@@ -452,8 +455,8 @@ namespace JALRERA.Slot
                         {
                             // A restart plays a reward video. AdClose grants 5 gacha tickets,
                             // records today's extension and reopens Start once the dialog is
-                            // dismissed. FailedPlaying and NotPrepared show an error, and any
-                            // other status is ignored.
+                            // dismissed. FailedPlaying and NotPrepared show an error and enable
+                            // finishing, and any other status is ignored.
                             Manager.SystemManager.AdfurikunMovieAdStart(status =>
                             {
                                 switch (status)
@@ -478,6 +481,7 @@ namespace JALRERA.Slot
                                     case AdfurikunMovieRewardUtility.ADF_MovieStatus.FailedPlaying:
                                     case AdfurikunMovieRewardUtility.ADF_MovieStatus.NotPrepared:
                                         UI.Dialog.Create(UI.DialogStyle.OK, "動画広告の再生に失敗しました。").Show();
+                                        _btnFinish.interactable = true;
                                         Manager.SystemManager.ADFMovieCompletion = null;
                                         break;
                                 }

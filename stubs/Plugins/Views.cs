@@ -125,7 +125,7 @@ public class InfiniteScroll : UnityEngine.EventSystems.UIBehaviour
 
 	protected float anchoredPosition
 	{
-		get { return direction == Direction.Vertical ? rectTransform.anchoredPosition.y : -rectTransform.anchoredPosition.x; }
+		get { return direction == Direction.Vertical ? -rectTransform.anchoredPosition.y : rectTransform.anchoredPosition.x; }
 	}
 
 	protected float itemScale

@@ -213,8 +213,8 @@ namespace UnityEngine.UI
 		public Vector2 velocity;
 		public Vector2 normalizedPosition = new Vector2(0, 1);
 		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-		public float verticalNormalizedPosition { get { return normalizedPosition.y; } set { normalizedPosition.y = value; onValueChanged.Invoke(normalizedPosition); } }
-		public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition.x = value; onValueChanged.Invoke(normalizedPosition); } }
+		public float verticalNormalizedPosition { get { return normalizedPosition.y; } set { if (normalizedPosition.y == value) return; normalizedPosition.y = value; onValueChanged.Invoke(normalizedPosition); } }
+		public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { if (normalizedPosition.x == value) return; normalizedPosition.x = value; onValueChanged.Invoke(normalizedPosition); } }
 		public void StopMovement() { velocity = Vector2.zero; }
 	}
 
