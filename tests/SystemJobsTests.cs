@@ -15,10 +15,7 @@ namespace JALRERA.Tests
 		public void SlotSpinAtTheLowestStakePaysTheStakeAndCountsTheRotation()
 		{
 			DataManager.SaveData.Money = 1000;
-			_game.Tap("menuCasino");
-			_game.RunUntil(() => EngineFixture.Active<Button>("_rateButtons0") != null, 10f);
-			_game.Tap("_rateButtons0");
-			_game.RunUntil(() => EngineFixture.Active<Button>("_btnStart") != null, 10f);
+			OpenSlot();
 			// reels at rest keep their tiles from the top down, none pulled above the first
 			Assert.All(Object.FindObjectsOfType<JALRERA.Slot.SlotReelPattern>(), tile => Assert.True(tile.RectTransForm.anchoredPosition.y <= 0, tile.name));
 			string today = System.DateTime.Today.ToShortDateString();
@@ -100,6 +97,15 @@ namespace JALRERA.Tests
 
 		static Button Stake(int index) { return EngineFixture.Active<Button>("_rateButtons" + index); }
 
+		/// <summary>From Home through the casino to the slot at the lowest stake.</summary>
+		void OpenSlot()
+		{
+			_game.Tap("menuCasino");
+			_game.RunUntil(() => Stake(0) != null, 10f);
+			_game.Tap("_rateButtons0");
+			_game.RunUntil(() => EngineFixture.Active<Button>("_btnStart") != null, 10f);
+		}
+
 		[Fact]
 		public void CasinoUnlocksOneHigherStakePerVisitOnceTheCastsReachTheirLevels()
 		{
@@ -130,10 +136,7 @@ namespace JALRERA.Tests
 			save.SlotDate = System.DateTime.Today.ToShortDateString();
 			save.SlotRotateCount = SaveData.SlotRotateLimit * 2 - 1;
 			save.SlotLimitOver = true;
-			_game.Tap("menuCasino");
-			_game.RunUntil(() => Stake(0) != null, 10f);
-			_game.Tap("_rateButtons0");
-			_game.RunUntil(() => EngineFixture.Active<Button>("_btnStart") != null, 10f);
+			OpenSlot();
 			_game.Tap("_btnStart");
 			foreach (var stop in new[] { "_btnStops0", "_btnStops1", "_btnStops2" }) _game.Tap(stop);
 			System.Func<bool> finish = () => EngineFixture.Active<SlotFinishPanel>("_finishPanel")?.GetComponentsInChildren<Text>().Any(t => t.text.Contains("Slot Finish")) == true;
@@ -151,9 +154,7 @@ namespace JALRERA.Tests
 		{
 			var save = DataManager.SaveData;
 			save.Money = 1000;
-			_game.Tap("menuCasino");
-			_game.Tap("_rateButtons0");
-			_game.RunUntil(() => EngineFixture.Active<Button>("_btnStart") != null, 10f);
+			OpenSlot();
 			save.SlotRotateCount = SaveData.SlotRotateLimit;
 			Random.InitState(1); // a draw that offers the movie
 			_game.Tap("_btnStart");

@@ -50,7 +50,7 @@ namespace JALRERA.Hostesses
 
         PresentsRow                 _presentsRow;
         CastsRow                    _castsRow;
-        readonly CompositeDisposable _avatarSubscriptions = new CompositeDisposable();
+        readonly System.Collections.Generic.List<System.IDisposable> _avatarSubscriptions = new System.Collections.Generic.List<System.IDisposable>();
 
         /// <summary>
         /// Starts as an empty handler, so it can be raised without a null check; it fires only
@@ -142,6 +142,7 @@ namespace JALRERA.Hostesses
                 // in place of the previous showing's subscriptions. The Dia button passes true and
                 // the money button false to Purchase, matching the Dia and money shortfall dialogs
                 // each one opens.
+                _avatarSubscriptions.ForEach(subscription => subscription.Dispose());
                 _avatarSubscriptions.Clear();
                 this._btnAvatarCredit
                     .OnClickAsObservable()

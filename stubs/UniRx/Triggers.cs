@@ -17,7 +17,6 @@ namespace UniRx.Triggers
 		protected virtual void OnDestroy() { subject.OnCompleted(); }
 	}
 	public class ObservableUpdateTrigger : ObservableTriggerBase { void Update() { subject.OnNext(Unit.Default); } }
-	public class ObservableDisableTrigger : ObservableTriggerBase { void OnDisable() { subject.OnNext(Unit.Default); } }
 	public class ObservableDestroyTrigger : MonoBehaviour
 	{
 		readonly List<IDisposable> disposables = new List<IDisposable>();
@@ -45,11 +44,6 @@ namespace UniRx.Triggers
 		{
 			if (gameObject == null) return Rx.Empty<Unit>();
 			return Trigger<ObservableUpdateTrigger>(gameObject).AsObservable();
-		}
-		public static IObservable<Unit> OnDisableAsObservable(this Component component)
-		{
-			if (component == null) return Rx.Empty<Unit>();
-			return Trigger<ObservableDisableTrigger>(component.gameObject).AsObservable();
 		}
 		static IObservable<PointerEventData> Event(Component c, string name) { return Trigger<ObservableEventTrigger>(c.gameObject).Get(name); }
 		public static IObservable<PointerEventData> OnPointerDownAsObservable(this UIBehaviour c) { return Event(c, "PointerDown"); }

@@ -42,7 +42,7 @@ namespace UniRx
 			var entry = (Time.time + Math.Max(0, dueTime.TotalSeconds), run);
 			queue.Add(entry);
 			d.Disposable = Disposable.Create(() => queue.Remove(entry));
-			return new System.Reactive.Disposables.CompositeDisposable(d, inner);
+			return new CompositeDisposable(d, inner);
 		}
 		public IDisposable Schedule<TState>(TState state, DateTimeOffset dueTime, Func<IScheduler, TState, IDisposable> action)
 		{
@@ -175,13 +175,6 @@ namespace UniRx
 		}
 		public static T AddTo<T>(this T disposable, Component component) where T : IDisposable { return AddTo(disposable, component == null ? null : component.gameObject); }
 		public static T AddTo<T>(this T disposable, ICollection<IDisposable> container) where T : IDisposable { container.Add(disposable); return disposable; }
-	}
-
-	/// <summary>Subscriptions kept together; Clear and Dispose dispose each one.</summary>
-	public class CompositeDisposable : System.Collections.ObjectModel.Collection<IDisposable>, IDisposable
-	{
-		protected override void ClearItems() { foreach (var disposable in this) disposable.Dispose(); base.ClearItems(); }
-		public void Dispose() { Clear(); }
 	}
 
 	public class Subject<T> : IObserver<T>, IObservable<T>
