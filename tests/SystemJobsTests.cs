@@ -17,7 +17,7 @@ namespace JALRERA.Tests
 			DataManager.SaveData.Money = 1000;
 			OpenSlot();
 			// reels at rest keep their tiles from the top down, none pulled above the first
-			Assert.All(Object.FindObjectsOfType<JALRERA.Slot.SlotReelPattern>(), tile => Assert.True(tile.RectTransForm.anchoredPosition.y <= 0, tile.name));
+			Assert.All(Object.FindObjectsOfType<JALRERA.Slot.SlotReelPattern>(), tile => Assert.True(tile.RectTransform.anchoredPosition.y <= 0, tile.name));
 			string today = System.DateTime.Today.ToShortDateString();
 			int remaining = DataManager.SaveData.SlotTodayRemainingRotateCount(today);
 			int tickets = Items.GetRow(ItemID.GachaTicket).Count();
@@ -30,7 +30,7 @@ namespace JALRERA.Tests
 			_game.Tap("_btnStart");
 			Assert.True(EngineFixture.Active<Button>("_btnStart").interactable && EngineFixture.Active<Button>("_btnFinish").interactable);
 			// the tiles have followed each reel to its stop
-			Assert.All(Object.FindObjectsOfType<JALRERA.Slot.SlotReelScroll>(), reel => Assert.Equal(-reel.RollPosition.y, reel.patternList.First.Value.RectTransForm.anchoredPosition.y));
+			Assert.All(Object.FindObjectsOfType<JALRERA.Slot.SlotReelScroll>(), reel => Assert.Equal(-reel.RollPosition.y, reel.patternList.First.Value.RectTransform.anchoredPosition.y));
 
 			Assert.Equal(remaining - 1, DataManager.SaveData.SlotTodayRemainingRotateCount(today));
 			// the debug text, hidden in a release build, still tells of the full stop

@@ -124,7 +124,7 @@ namespace JALRERA.Hostesses
                     // The flag is written before the unlock message, so the unlock persists even
                     // if the scene closes mid-message.
                     if (IsReleaseRate(SlotRate.Rate_1000) == false && CanReleaseRate(SlotRate.Rate_1000)) {
-                        ReleasedRate(SlotRate.Rate_1000);
+                        ReleaseRate(SlotRate.Rate_1000);
                         if (_messageWindow != null) {
                             iTween.MoveTo(_messageWindow.gameObject, iTween.Hash("position", new Vector3(-517f, -400f, 0f), "easetype", iTween.EaseType.easeOutBack, "time", 0.4f, "islocal", true));
                         }
@@ -139,7 +139,7 @@ namespace JALRERA.Hostesses
                             });
                         });
                     } else if (IsReleaseRate(SlotRate.Rate_10000) == false && CanReleaseRate(SlotRate.Rate_10000)) {
-                        ReleasedRate(SlotRate.Rate_10000);
+                        ReleaseRate(SlotRate.Rate_10000);
                         if (_messageWindow != null) {
                             iTween.MoveTo(_messageWindow.gameObject, iTween.Hash("position", new Vector3(-517f, -400f, 0f), "easetype", iTween.EaseType.easeOutBack, "time", 0.4f, "islocal", true));
                         }
@@ -197,7 +197,7 @@ namespace JALRERA.Hostesses
         /// Only writes the PlayerPrefs flag. The caller re-enables and recolours the matching
         /// button itself.
         /// </summary>
-        void ReleasedRate(SlotRate rate){
+        void ReleaseRate(SlotRate rate){
             switch (rate) {
 			case SlotRate.Rate_1000:
                 PlayerPrefs.SetInt(PlayerPrefsKey_IsRelease1000, 1);

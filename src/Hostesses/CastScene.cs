@@ -25,7 +25,7 @@ namespace JALRERA.Hostesses
         {
             base.Start ();
 
-            if (SystemManager.CanInterstialAdStart) {
+            if (SystemManager.CanInterstitialAdStart) {
 				SystemManager.AdfurikunShowInterstitialAd ();
 			}
 

@@ -22,7 +22,7 @@ namespace JALRERA.Hostesses
         {
             base.Start ();
 
-            if (SystemManager.CanInterstialAdStart) {
+            if (SystemManager.CanInterstitialAdStart) {
 				SystemManager.AdfurikunShowInterstitialAd ();
 			}
         }

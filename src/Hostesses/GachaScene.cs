@@ -55,7 +55,7 @@ namespace JALRERA.Hostesses
         {
             base.Start();
 
-            if (SystemManager.CanInterstialAdStart)
+            if (SystemManager.CanInterstitialAdStart)
             {
                 SystemManager.AdfurikunShowInterstitialAd();
             }
@@ -164,7 +164,7 @@ namespace JALRERA.Hostesses
                                         // The flag is cleared whenever an offer opens, so a
                                         // declined or failed offer cannot bring up the watched
                                         // greeting later.
-                                        WatchedRewardMovie(false);
+                                        SetWatchedRewardMovie(false);
 
                                         Dialog dialog = Dialog.Create(DialogStyle.YesNo, "動画広告を再生しますか？\n\n<color=#ffaa99><size=46>動画を再生していただけると\n「ガチャチケット ×5」\nプレゼントさせていただきます！</size></color>");
                                         dialog.SetButtonYes(String.Empty, () => {
@@ -179,7 +179,7 @@ namespace JALRERA.Hostesses
                                                     case AdfurikunMovieRewardUtility.ADF_MovieStatus.AdClose:
                                                         SystemManager.ADFMovieCompletion = null;
                                                         DataManager.SaveData.ProvideMovieReward(() => {
-                                                            WatchedRewardMovie(true);
+                                                            SetWatchedRewardMovie(true);
                                                             Items.GetRow(ItemID.GachaTicket).Add(5);
                                                             Dialog.Create(DialogStyle.OK, "「ガチャチケット ×5」を\n受け取りました。").Show();
                                                         });
@@ -209,7 +209,7 @@ namespace JALRERA.Hostesses
             return (PlayerPrefs.GetInt(PlayerPrefsKey_IsWatchedMovie, 0) == 1);
         }
 
-        void WatchedRewardMovie(bool isWatch)
+        void SetWatchedRewardMovie(bool isWatch)
         {
             PlayerPrefs.SetInt(PlayerPrefsKey_IsWatchedMovie, (isWatch ? 1 : 0));
         }
@@ -257,7 +257,7 @@ namespace JALRERA.Hostesses
         /// </summary>
         void PlayGachaNotEnough(bool isCredit){
             if (isCredit) {
-                Dialog.ShowDiaConform (() => {
+                Dialog.ShowDiaConfirm (() => {
                     UI.TweenBaseObject<CreditList>.ShowContents ();
                 });
             } else {	

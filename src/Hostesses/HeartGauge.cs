@@ -1,7 +1,7 @@
 /*
  * Drives two progress bars, point and love, that show how far the current cast has moved from the
  * previous scenario level's threshold toward the current level's threshold. InitialGaugeValues
- * draws the bars straight from the data, while StartGaugeUpdate and GetGaugeValues run timed fill
+ * draws the bars straight from the data, while StartGaugeUpdate and AddGaugeValues run timed fill
  * animations. Two flags are set from animator state events and two from the fill timers, and
  * together they make up IsAnimated. A per-frame watcher sees IsAnimated fall back to false after
  * an animation was requested, redraws the bars from the cast data and invokes AnimationComplete.
@@ -139,7 +139,7 @@ namespace JALRERA.Hostesses
 					if (!a && _doAnimated)
 					{
 						_doAnimated = false;
-						// Redraws from the cast data, which GetGaugeValues has already increased,
+						// Redraws from the cast data, which AddGaugeValues has already increased,
 						// so the bars settle on the stored values whatever the timers last drew.
 						InitialGaugeValues();
 
@@ -199,7 +199,7 @@ namespace JALRERA.Hostesses
 		/// cast value before the amount is added and adds the amount itself, so it must run before
 		/// the data update or the gain would be counted twice.
 		/// </summary>
-		public void GetGaugeValues(int point = -1, int love = -1)
+		public void AddGaugeValues(int point = -1, int love = -1)
 		{
 			if (0 <= point)
 			{

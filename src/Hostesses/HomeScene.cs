@@ -35,7 +35,7 @@ namespace JALRERA.Hostesses
         protected override void Start()        
         {
             base.Start();
-            if(SystemManager.CanInterstialAdStart)
+            if(SystemManager.CanInterstitialAdStart)
             {
 			    SystemManager.AdfurikunShowInterstitialAd();                
             }

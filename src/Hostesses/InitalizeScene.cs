@@ -60,9 +60,9 @@ namespace JALRERA.Hostesses
                     }
 
                     UIManager.ShowFooterArea(true);
-                    // IsCabaretClabTalk picks the tutorial's talk scene by name; any other
+                    // IsCabaretClubTalk picks the tutorial's talk scene by name; any other
                     // unfinished state goes to Introduction.
-                    UIManager.LoadScene(TutorialManager.IsCabaretClabTalk() ? TutorialManager.SceneNameCabaretClubTalk() : "Introduction", false, 0f, true, () =>
+                    UIManager.LoadScene(TutorialManager.IsCabaretClubTalk() ? TutorialManager.SceneNameCabaretClubTalk() : "Introduction", false, 0f, true, () =>
                     {
                         SystemManager.ShowFooterAD(true);
                         // The header stays hidden for a player who has not registered yet.

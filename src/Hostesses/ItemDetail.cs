@@ -222,7 +222,7 @@ namespace JALRERA.Hostesses
 		/// </summary>
 		private void ItemEmpty()
 		{
-			Dialog.ShowItemConform(() => 
+			Dialog.ShowItemConfirm(() => 
 				{
 					ItemList.ShowContents();
 					Dismiss();

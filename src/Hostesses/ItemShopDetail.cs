@@ -66,7 +66,7 @@ namespace JALRERA.Hostesses
         #endregion
 
 
-        #region Propaties
+        #region Properties
 
         /// <summary>
         /// Write-only: assigning a row redraws the panel straight away, so the value must not be
@@ -115,7 +115,7 @@ namespace JALRERA.Hostesses
                         {
                             // On a shortfall the Dia-confirm dialog opens, and its callback opens
                             // the credit list so the player can add Dia.
-                            UI.Dialog.ShowDiaConform(() => { CreditList.ShowContents(); });
+                            UI.Dialog.ShowDiaConfirm(() => { CreditList.ShowContents(); });
                         }
                         else
                         {
@@ -165,7 +165,7 @@ namespace JALRERA.Hostesses
                     default:
                         if (!this._itemsRow.Purchase())//   所有Diaが不足している場合
                         {
-                            UI.Dialog.ShowDiaConform(() => { CreditList.ShowContents(); });
+                            UI.Dialog.ShowDiaConfirm(() => { CreditList.ShowContents(); });
                         }
                         else
                         {

@@ -332,7 +332,7 @@ namespace JALRERA.Hostesses
 
         public Slot.SlotReelPatternType EnumType() { return (Slot.SlotReelPatternType)Enum.Parse(typeof(Slot.SlotReelPatternType), Type); }
         /// <summary>One of the pattern's stagings, at random.</summary>
-        public SlotStagingsRow GetStaings() { return SlotStagings.GetRow(Stagings.RandomGet()); }
+        public SlotStagingsRow GetStagings() { return SlotStagings.GetRow(Stagings.RandomGet()); }
     }
     [Serializable]
     public class SlotPatterns

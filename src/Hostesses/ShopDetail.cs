@@ -87,11 +87,11 @@ namespace JALRERA.Hostesses
                     {
                         if (this._presentsRow.IsMoney())
                         {
-                            UI.Dialog.ShowMoneyConform();
+                            UI.Dialog.ShowMoneyConfirm();
                         }
                         else
                         {
-                            UI.Dialog.ShowDiaConform(() => { CreditList.ShowContents(); });
+                            UI.Dialog.ShowDiaConfirm(() => { CreditList.ShowContents(); });
                         }
                     }
                     else
@@ -152,7 +152,7 @@ namespace JALRERA.Hostesses
 
                         if (!this._presentsRow.Purchase(this._castsRow, true))//   所有Diaが不足している場合
                         {
-                            UI.Dialog.ShowDiaConform(() => { CreditList.ShowContents(); });
+                            UI.Dialog.ShowDiaConfirm(() => { CreditList.ShowContents(); });
                         }
                         else
                         {
@@ -169,7 +169,7 @@ namespace JALRERA.Hostesses
 
                         if (!this._presentsRow.Purchase(this._castsRow, false))//   所有Moneyが不足している場合
                         {
-                            UI.Dialog.ShowMoneyConform();
+                            UI.Dialog.ShowMoneyConfirm();
                         }
                         else
                         {

@@ -33,7 +33,7 @@ namespace JALRERA.Hostesses
         #endregion
 
 
-        #region Propaties
+        #region Properties
 
         bool _isPresent
         {

@@ -18,7 +18,7 @@ namespace JALRERA.Hostesses
         #endregion
 
 
-        #region Propaties
+        #region Properties
 
         public PresentsRow PresentsRow
         {

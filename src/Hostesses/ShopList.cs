@@ -29,7 +29,7 @@ namespace JALRERA.Hostesses
         #endregion
 
 
-        #region Propaties
+        #region Properties
 
         private bool _isPresent
         {

@@ -16,7 +16,7 @@ namespace JALRERA.Hostesses
         {
             base.Start();
 
-            if (SystemManager.CanInterstialAdStart)
+            if (SystemManager.CanInterstitialAdStart)
             {
                 SystemManager.AdfurikunShowInterstitialAd();
             }

@@ -18,7 +18,7 @@ namespace JALRERA.Hostesses
         {
             base.Start();
 
-            if (SystemManager.CanInterstialAdStart)
+            if (SystemManager.CanInterstitialAdStart)
             {
                 SystemManager.AdfurikunShowInterstitialAd();
             }

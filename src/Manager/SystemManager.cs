@@ -76,7 +76,7 @@ namespace JALRERA.Manager
 		/// dialog defaults to refused, and quitting defaults to allowed. Once handlers are added, a
 		/// multicast Func returns only the last handler's result.
 		/// </summary>
-		public static event Func<bool> CloseDetailDalogHandler = () => false;
+		public static event Func<bool> CloseDetailDialogHandler = () => false;
 		public static event Func<bool> QuitCheckHandler = () => true;
 
 		public static bool IsStarted = false;
@@ -271,7 +271,7 @@ namespace JALRERA.Manager
 		public static bool CheckCloseDetailDialog()
 		{
 			// Returns false when no handler is attached.
-			return CloseDetailDalogHandler != null ? CloseDetailDalogHandler() : false;
+			return CloseDetailDialogHandler != null ? CloseDetailDialogHandler() : false;
 		}
 
 		/// <summary>
@@ -667,7 +667,7 @@ namespace JALRERA.Manager
 		/// <summary>
 		/// インタースティシャル広告開始できるかチェック
 		/// </summary>
-		public static bool CanInterstialAdStart
+		public static bool CanInterstitialAdStart
 		{
 			get
 			{

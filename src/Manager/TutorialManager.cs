@@ -62,7 +62,7 @@ namespace JALRERA.Manager
 		/// キャバレークラブ トーク再生中
 		/// </summary>
 		/// <returns></returns>
-		public static bool IsCabaretClabTalk()
+		public static bool IsCabaretClubTalk()
 		{
 			return Index == TutorialIndex.Cabaret_Rui ||
 				Index == TutorialIndex.Cabaret_Hana ||

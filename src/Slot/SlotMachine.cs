@@ -836,7 +836,7 @@ namespace JALRERA.Slot
             var patternRow = Hostesses.SlotPatterns.LotteryGet(_selectedRate);
             _lotteryPattern = patternRow.EnumType();
 
-            _slotStagingsRow = patternRow.GetStaings();
+            _slotStagingsRow = patternRow.GetStagings();
 
             // デバック
             if(UnityEngine.Debug.isDebugBuild)
@@ -857,7 +857,7 @@ namespace JALRERA.Slot
 
                 // After the debug overrides, the staging row is looked up again by the pattern's
                 // name, taking the first row with that Type.
-                _slotStagingsRow = Hostesses.SlotPatterns.Rows().Find(row => row.Type == _lotteryPattern.ToString("G")).GetStaings();
+                _slotStagingsRow = Hostesses.SlotPatterns.Rows().Find(row => row.Type == _lotteryPattern.ToString("G")).GetStagings();
 
                 // Replaces the debug text at each spin, and StopSlotReel and StagingsEffect then
                 // append to it.

@@ -34,7 +34,7 @@ namespace JALRERA.Slot
         /// <summary>
         /// パターンの画像を持っているトランスフォーム
         /// </summary>
-        public RectTransform RectTransForm => _rectTransform;
+        public RectTransform RectTransform => _rectTransform;
 
         #endregion
 

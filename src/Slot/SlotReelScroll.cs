@@ -57,9 +57,9 @@ namespace JALRERA.Slot
 			itemHeight = itemPrototype.rect.height;
 			for (int i = 0; i < InstantateItemCount; i++) {
 				var patternComponent = Instantiate(itemPrototype).GetComponent<SlotReelPattern>();
-				patternComponent.RectTransForm.SetParent(transform, false);
+				patternComponent.RectTransform.SetParent(transform, false);
 				patternComponent.name = i.ToString();
-				patternComponent.RectTransForm.anchoredPosition = direction == Direction.Vertical ?
+				patternComponent.RectTransform.anchoredPosition = direction == Direction.Vertical ?
 					new Vector2(0, -itemScale * i) : new Vector2(itemScale * i, 0);
 				patternList.AddLast(patternComponent);
 				patternComponent.gameObject.SetActive(true);
@@ -80,7 +80,7 @@ namespace JALRERA.Slot
 				patternList.RemoveFirst();
 				patternList.AddLast(drawnItemComponent);
 				var position = itemScale * InstantateItemCount + itemScale * currentItemNo;
-				drawnItemComponent.RectTransForm.anchoredPosition = direction == Direction.Vertical ?
+				drawnItemComponent.RectTransform.anchoredPosition = direction == Direction.Vertical ?
 					new Vector2(0, -position) : new Vector2(position, 0);
 				onUpdateSlotReelPattern.Invoke(currentItemNo + InstantateItemCount, drawnItemComponent);
 				currentItemNo++;
@@ -95,7 +95,7 @@ namespace JALRERA.Slot
 				patternList.AddFirst(drawnItemComponent);
 				currentItemNo--;
 				var position = itemScale * currentItemNo;
-				drawnItemComponent.RectTransForm.anchoredPosition = direction == Direction.Vertical ?
+				drawnItemComponent.RectTransform.anchoredPosition = direction == Direction.Vertical ?
 					new Vector2(0, -position) : new Vector2(position, 0);
 				onUpdateSlotReelPattern.Invoke(currentItemNo, drawnItemComponent);
 			}

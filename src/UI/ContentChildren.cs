@@ -38,7 +38,7 @@ namespace JALRERA.UI
 					button.enabled = isEnable;
 			});
 		}
-		protected void InteractableSetChilderens<T>(bool interactable)where T:UnityEngine.UI.Selectable{
+		protected void InteractableSetChildrens<T>(bool interactable)where T:UnityEngine.UI.Selectable{
 			this.GetComponentsInChildren<T>().ToList().ForEach(button=>{
 					button.interactable = interactable;
 			});

@@ -51,24 +51,24 @@ namespace JALRERA.UI
 		/// True from Show until Dismiss starts; it gates Dismiss and tells ShowFinished whether
 		/// Show ran again during the close.
 		/// </summary>
-		private bool isFinishShown;
+		private bool isShown;
 
 		/// <summary>
 		/// Shows a yes/no notice whose Yes button gets a new label and runs onClickYes; No keeps
 		/// its default label.
 		/// </summary>
-		public static Dialog ShowDiaConform(System.Action onClickYes){
+		public static Dialog ShowDiaConfirm(System.Action onClickYes){
 			Dialog dialog = Dialog.Create(DialogStyle.YesNo,"<size=52>キュレジットが不足しています。</size>", null);
 			dialog.SetButtonYes("確認", onClickYes);
 			dialog.Show();
 			return dialog;
 		}
-		public static Dialog ShowMoneyConform(){
+		public static Dialog ShowMoneyConfirm(){
 			Dialog dialog = Dialog.Create(DialogStyle.OK, "マニーが不足しています。\nスタッフを仕事に派遣するか、スロットでマニーを稼ぎましょう。", null);
 			dialog.Show();
 			return dialog;
 		}
-		public static Dialog ShowItemConform(System.Action onClickYes){
+		public static Dialog ShowItemConfirm(System.Action onClickYes){
 			Dialog dialog = Dialog.Create(DialogStyle.YesNo,"アイテムが不足しています。", null);
 			dialog.SetButtonYes("確認", onClickYes);
 			dialog.Show();
@@ -114,7 +114,7 @@ namespace JALRERA.UI
 			dialog.SetStyle (style);
 			dialog.OnComplete = onComplete;
 			// The dialog closes on a tap on the frame or one second after Create, whichever comes
-			// first, and the isFinishShown guard ignores the later call; the timer starts at
+			// first, and the isShown guard ignores the later call; the timer starts at
 			// Create, not at Show.
 			if (style == DialogStyle.MessageOnly){
 				dialog.btnOnlyFrame.enabled = true;
@@ -253,7 +253,7 @@ namespace JALRERA.UI
 		}
 		public void Show ()
 		{
-			this.isFinishShown = true;
+			this.isShown = true;
 			Manager.UIManager.ShowDialog (this);
 			// The frame scales from zero to full size in half a second with an overshoot ease.
 			dialogFrame.transform.localScale = UnityEngine.Vector3.zero;
@@ -265,10 +265,10 @@ namespace JALRERA.UI
 		}
 		public void Dismiss ()
 		{
-			if(isFinishShown){
+			if(isShown){
 				btnYes.enabled = false;
 				btnNo.enabled = false;
-				this.isFinishShown = false;
+				this.isShown = false;
 				// Any running tween on the frame, such as an unfinished show, is disabled so it
 				// cannot fight the shrink.
 				if (dialogFrame.GetComponent<iTween> ()) {
@@ -294,9 +294,9 @@ namespace JALRERA.UI
 					_onComplete (null);
 				}
 			}
-			// If Show ran again during the shrink, isFinishShown is true and the dialog stays
+			// If Show ran again during the shrink, isShown is true and the dialog stays
 			// registered.
-			if (!this.isFinishShown) {
+			if (!this.isShown) {
 				Manager.UIManager.DismissDialog (this);
 			}
 		}

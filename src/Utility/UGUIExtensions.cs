@@ -77,7 +77,7 @@ namespace JALRERA.Utility
 			image.enabled = false;
 			client.OnDone = (www)=>
 			{
-				SetSpreite( image, www.texture);
+				SetSprite( image, www.texture);
 				image.enabled = true;
 				if(completion != null)
 				{
@@ -103,7 +103,7 @@ namespace JALRERA.Utility
 			client.Request();
 		}
 
-		public static void SetSpreite(this Image image, UnityEngine.Object obj)
+		public static void SetSprite(this Image image, UnityEngine.Object obj)
 		{
 			var texture = obj as Texture2D;
 			// Uses the whole texture as the sprite rect, with a centred pivot.

@@ -128,11 +128,11 @@ namespace JALRERA.Hostesses.Talk
 				Destroy(orders.gameObject);
 				if (!row.Purchase())
 				{
-					Dialog.ShowMoneyConform().OnComplete = _ => ShowOrders(data);
+					Dialog.ShowMoneyConfirm().OnComplete = _ => ShowOrders(data);
 					return;
 				}
 				_heartGauge.AnimationComplete = () => ShowPresents(data);
-				_heartGauge.GetGaugeValues(row.Point);
+				_heartGauge.AddGaugeValues(row.Point);
 			};
 			// closed without a choice: on to the presents
 			orders.OnCloseComplete += () => SystemManager.CallWaitForOneFrame(() => { if (!chosen) ShowPresents(data); });
@@ -150,7 +150,7 @@ namespace JALRERA.Hostesses.Talk
 				if (row.IsAvatar) CastAvatars.GetRowFromPresentID(row.ID).Release(data.CastID);
 				else row.Use();
 				_heartGauge.AnimationComplete = () => EndMenu(data);
-				_heartGauge.GetGaugeValues(-1, TalkLove);
+				_heartGauge.AddGaugeValues(-1, TalkLove);
 			};
 			presents.OnCloseComplete += () => SystemManager.CallWaitForOneFrame(() => { if (!chosen) EndMenu(data); });
 		}
@@ -220,7 +220,7 @@ namespace JALRERA.Hostesses.Talk
 			PlayScenario("Tutorial_" + TutorialManager.Index.ToString("G"), () =>
 			{
 				TutorialManager.Index++;
-				if (TutorialManager.IsCabaretClabTalk())
+				if (TutorialManager.IsCabaretClubTalk())
 				{
 					UIManager.LoadScene(TutorialManager.SceneNameCabaretClubTalk(), false, 0f);
 				}
