@@ -81,8 +81,8 @@ namespace JALRERA
 				_btnAvater.OnClickAsObservable ().Subscribe (_ => {
 					SoundManager.PlaySE ("OK");
 					
-					var avaterDetail = CastAvatar.ShowContents ();
-					avaterDetail.CastsRow = _castsRow;
+					var avatarDetail = CastAvatar.ShowContents ();
+					avatarDetail.CastsRow = _castsRow;
 				});
 				
 		_btnAlbum.OnClickAsObservable ().Subscribe (_ => {

@@ -31,9 +31,9 @@ namespace JALRERA
 				// Polls Casts.CurrentRow() each frame. DistinctUntilChanged passes the first value
 				// at once, and comparing it with the value captured above skips that first pass,
 				// so the list is rebuilt only on a real change.
-				this.UpdateAsObservable ().Select (_ => Casts.CurrentRow ()).DistinctUntilChanged ().Subscribe (a => {
-					if (currentCast != a) {
-						currentCast = a;
+				this.UpdateAsObservable ().Select (_ => Casts.CurrentRow ()).DistinctUntilChanged ().Subscribe (castsRow => {
+					if (currentCast != castsRow) {
+						currentCast = castsRow;
 						ContentsUpdate ();
 					}
 				});

@@ -217,19 +217,19 @@ namespace JALRERA.Hostesses
         /// enum's integer value.
         /// </summary>
         bool CheckStartSlot(SlotRate selectedRate){
-            var ret = true;
+            var canStart = true;
             var isEmpty = false;
 			if (DataManager.SaveData.IsSlotTodayRotateLimitOver (DateTime.Today.ToShortDateString ())) {
 				isEmpty = false;
-				ret = false;
+				canStart = false;
 			} else if (DataManager.SaveData.Money < (int)selectedRate) {
 				isEmpty = true;
-				ret = false;
+				canStart = false;
 			}
 
 			// On refusal the stake list is hidden, and the message window slides in after 0.25 s
 			// to show the reason.
-			if (ret == false) {
+			if (canStart == false) {
 				this._imgMessagePanel.enabled = true;
                 this._rateContents.gameObject.SetActive(false);
 				SystemManager.CallWaitForSeconds (0.25f, () => {
@@ -251,7 +251,7 @@ namespace JALRERA.Hostesses
 				});
 			}
 
-			return ret;
+			return canStart;
         }
         /// <summary>
         /// Shows today's remaining spin count, looked up by today's short date string and formatted

@@ -29,10 +29,10 @@ namespace JALRERA.Hostesses
 				SystemManager.AdfurikunShowInterstitialAd ();
 			}
 
-            UniRx.Observable.DistinctUntilChanged(this.gameObject.UpdateAsObservable().Select(_ => UIManager.CurrentSceneName() == "Cast")).Subscribe(a =>
+            UniRx.Observable.DistinctUntilChanged(this.gameObject.UpdateAsObservable().Select(_ => UIManager.CurrentSceneName() == "Cast")).Subscribe(isCurrent =>
                 {
-                    this._mainCamera.enabled = a;
-                    this._mainCanvas.enabled = a;
+                    this._mainCamera.enabled = isCurrent;
+                    this._mainCanvas.enabled = isCurrent;
                 });
         }
         public void SetCameraEnable(bool enable){

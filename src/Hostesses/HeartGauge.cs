@@ -134,9 +134,9 @@ namespace JALRERA.Hostesses
 			this.gameObject.UpdateAsObservable()
 				.Select(_ => IsAnimated)
 				.DistinctUntilChanged()
-				.Subscribe(a =>
+				.Subscribe(isAnimated =>
 				{
-					if (!a && _doAnimated)
+					if (!isAnimated && _doAnimated)
 					{
 						_doAnimated = false;
 						// Redraws from the cast data, which AddGaugeValues has already increased,
@@ -269,8 +269,8 @@ namespace JALRERA.Hostesses
 						if (timeCount < 60)
 						{
 							_isPointGaugeAnimated = true;
-							float numbers = currentPoint + betweenPoint * ((float)timeCount / 60);
-							percent = (float)(numbers / nextPoint);
+							float shownPoint = currentPoint + betweenPoint * ((float)timeCount / 60);
+							percent = (float)(shownPoint / nextPoint);
 						}
 						else
 						{
@@ -341,8 +341,8 @@ namespace JALRERA.Hostesses
 						if (timeCount < 60)
 						{
 							_isLoveGaugeAnimated = true;
-							float numbers = currentLove + betweenLove * ((float)timeCount / 60);
-							percent = (float)(numbers / nextLove);
+							float shownLove = currentLove + betweenLove * ((float)timeCount / 60);
+							percent = (float)(shownLove / nextLove);
 						}
 						else
 						{

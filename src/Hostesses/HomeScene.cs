@@ -46,10 +46,10 @@ namespace JALRERA.Hostesses
                     // DistinctUntilChanged lets only changes through, so the camera and canvas
                     // switch once each time another scene becomes current or Home returns, not
                     // every frame.
-                    UniRx.Observable.DistinctUntilChanged(this.gameObject.UpdateAsObservable().Select(_ => UIManager.CurrentSceneName() == "Home")).Subscribe(a =>
+                    UniRx.Observable.DistinctUntilChanged(this.gameObject.UpdateAsObservable().Select(_ => UIManager.CurrentSceneName() == "Home")).Subscribe(isCurrent =>
                     {
-                        this._mainCamera.enabled = a;
-                        this._mainCanvas.enabled = a;
+                        this._mainCamera.enabled = isCurrent;
+                        this._mainCanvas.enabled = isCurrent;
                     });
                 }
                 
@@ -66,8 +66,8 @@ namespace JALRERA.Hostesses
             }
             // Runs whatever the tutorial state. The badge is only rewritten when the count of
             // finished staff changes.
-            UniRx.Observable.DistinctUntilChanged(this.gameObject.UpdateAsObservable().Select(_ => Characters.WorkingFinishersRows().Count)).Subscribe(a =>{
-                _badgeStaff.SetBadgeCount(a);
+            UniRx.Observable.DistinctUntilChanged(this.gameObject.UpdateAsObservable().Select(_ => Characters.WorkingFinishersRows().Count)).Subscribe(finishedCount =>{
+                _badgeStaff.SetBadgeCount(finishedCount);
             });
         }
 

@@ -124,8 +124,8 @@ namespace JALRERA.Hostesses
 								_timeSmooth.gameObject.SetActive(true);
 								_timeSmooth.GetComponentsInChildren<ParticleSystem>().ToList().ForEach(ps =>
 									{
-										var ren = ps.GetComponent<Renderer>();
-										ren.material.shader = Shader.Find(ren.material.shader.name);
+										var renderer = ps.GetComponent<Renderer>();
+										renderer.material.shader = Shader.Find(renderer.material.shader.name);
 									});
 								// The job is finished at once, and the panel dismisses itself 3 s
 								// later while the effect plays.

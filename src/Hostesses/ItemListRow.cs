@@ -49,12 +49,12 @@ namespace JALRERA.Hostesses
 				{
 					SoundManager.PlaySE("OK");
 
-					var d = TweenBaseObject<ItemShopDetail>.ShowContents();
-					d.ItemsRow = _itemsRow;
+					var detail = TweenBaseObject<ItemShopDetail>.ShowContents();
+					detail.ItemsRow = _itemsRow;
 
 					if (_itemsRow.GetItemID() == ItemID.Money || _itemsRow.GetItemID() == ItemID.MovieReward)
 					{
-						d.OnCloseComplete += () =>
+						detail.OnCloseComplete += () =>
 						{
 							ContentsUpdate(_itemsRow);
 						};

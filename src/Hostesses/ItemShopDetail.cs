@@ -169,8 +169,8 @@ namespace JALRERA.Hostesses
                         }
                         else
                         {
-                            string columns = Utility.Extensions.Numbers(this._itemsRow.Value);
-                            UI.Dialog.Create(UI.DialogStyle.OK, $"<size=60>「{this._itemsRow.Name} <size=44>× {columns}</size>」\n</size>購入しました。").Show();
+                            string count = Utility.Extensions.Numbers(this._itemsRow.Value);
+                            UI.Dialog.Create(UI.DialogStyle.OK, $"<size=60>「{this._itemsRow.Name} <size=44>× {count}</size>」\n</size>購入しました。").Show();
                         }
                         Dismiss();
                         break;

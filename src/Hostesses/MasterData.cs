@@ -160,9 +160,9 @@ namespace JALRERA.Hostesses
             // reached.
             CharacterLevelsRow characterLevelsRow = CharacterLevels.Get(ID);
 
-            string levelRow = string.Format("Level_{0}", CurrentLevel());
+            string propertyName = string.Format("Level_{0}", CurrentLevel());
 
-            object levelBonus = characterLevelsRow.GetType().GetProperty(levelRow).GetValue(characterLevelsRow, null);
+            object levelBonus = characterLevelsRow.GetType().GetProperty(propertyName).GetValue(characterLevelsRow, null);
             return (float)Convert.ToDouble(levelBonus);
         }
 
@@ -258,25 +258,25 @@ namespace JALRERA.Hostesses
             List<CharactersRow> charactersRows = LotteryRows();
             if (charactersRows.Count > 0)
             {
-                float num = 0;
+                float totalWeight = 0;
 
                 foreach (CharactersRow charactersRow in charactersRows)
                 {
                     if (charactersRow.Rare == 1)
                     {
-                        num += 0.5f;
+                        totalWeight += 0.5f;
                     }
                     else if (charactersRow.Rare == 2)
                     {
-                        num += 0.35f;
+                        totalWeight += 0.35f;
                     }
                     else if (charactersRow.Rare == 3)
                     {
-                        num += 0.1f;
+                        totalWeight += 0.1f;
                     }
                     else if (charactersRow.Rare == 4)
                     {
-                        num += 0.05f;
+                        totalWeight += 0.05f;
                     }
                 }
 
@@ -284,7 +284,7 @@ namespace JALRERA.Hostesses
                 // weight pushes the value below zero decides the rarity. Example: two rarity-1
                 // rows then one rarity-4 row give a total of 1.05; a roll of 0.9 becomes 0.4, then
                 // -0.1, so rarity 1 is chosen.
-                float random = UnityEngine.Random.Range(0f, num);
+                float random = UnityEngine.Random.Range(0f, totalWeight);
                 foreach (CharactersRow charactersRow in charactersRows)
                 {
                     if (charactersRow.Rare == 1)
@@ -507,8 +507,8 @@ namespace JALRERA.Hostesses
         public LoginBonus() { }
         public LoginBonus(string json)
         {
-            LoginBonus row = JsonMapper.ToObject<LoginBonus>(json);
-            this.LoginBonusRow = row.LoginBonusRow;
+            LoginBonus loginBonus = JsonMapper.ToObject<LoginBonus>(json);
+            this.LoginBonusRow = loginBonus.LoginBonusRow;
         }
         public List<LoginBonusRow> LoginBonusRow { get; set; }
 
@@ -995,12 +995,12 @@ namespace JALRERA.Hostesses
         public static List<PresentsRow> AvatarRows(string castID, bool onSort = false)
         {
             // Without onSort the avatars keep their table order.
-            List<PresentsRow> tmp = Rows().FindAll(row => row.IsAvatar);
+            List<PresentsRow> avatarRows = Rows().FindAll(row => row.IsAvatar);
             if (onSort)
             {
                 // Places avatars already purchased for the cast after those not yet purchased.
                 // Within each group the order is by ID as strings, so ID_10 comes before ID_2.
-                tmp.Sort((x, y) =>
+                avatarRows.Sort((x, y) =>
                 {
                     if (x.IsAvatarPurchared(castID) && y.IsAvatarPurchared(castID))
                     {
@@ -1020,7 +1020,7 @@ namespace JALRERA.Hostesses
                     }
                 });
             }
-            return tmp;
+            return avatarRows;
         }
         /// <summary>
         /// 指定キャラの開放済みアバター(三角のやつ)リストを取得

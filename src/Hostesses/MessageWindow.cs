@@ -118,13 +118,13 @@ namespace JALRERA.Hostesses
         /// <summary>
         /// メッセージを表示
         /// </summary>
-        public void Show(CharacterMessageRow cm, System.Action onComplete = null)
+        public void Show(CharacterMessageRow messageRow, System.Action onComplete = null)
         {
-            _txtPost.text = cm.CharacterPost;   
+            _txtPost.text = messageRow.CharacterPost;   
 
             this.Show(
-                cm.CharacterName,
-                cm.Message,
+                messageRow.CharacterName,
+                messageRow.Message,
                 onComplete
             );
         }
@@ -162,12 +162,12 @@ namespace JALRERA.Hostesses
                 .Select(_ => 1)
                 .Scan((sum, a) => sum + a)
                 .Take(message.Length)
-                .Subscribe(a =>
+                .Subscribe(count =>
                 {
-                    if (message.Length > a && !isSkip)     //  1文字づつ表示
+                    if (message.Length > count && !isSkip)     //  1文字づつ表示
                     {
                         this._btnArrow.gameObject.SetActive(true);
-                        _txtMessage.text += message[a - 1];
+                        _txtMessage.text += message[count - 1];
                     }
                     else
                     {

@@ -33,9 +33,9 @@ namespace JALRERA.Hostesses
 
 			// Polled each frame, but DistinctUntilChanged updates the enter button only when the
 			// any-selected state flips.
-			gameObject.UpdateAsObservable().Select (_ => _toggleGroup.AnyTogglesOn()).DistinctUntilChanged ().Subscribe (a => {
-				_btnEnter.interactable = a;
-				_txtEnterTitle.color = a ? Color.white : Color.gray;
+			gameObject.UpdateAsObservable().Select (_ => _toggleGroup.AnyTogglesOn()).DistinctUntilChanged ().Subscribe (isSelected => {
+				_btnEnter.interactable = isSelected;
+				_txtEnterTitle.color = isSelected ? Color.white : Color.gray;
 			});
 
 			_btnEnter.OnClickAsObservable ().Subscribe (_ => {

@@ -40,9 +40,9 @@ namespace JALRERA.Hostesses
 
 		void Start()
 		{
-			_toggleContents.OnValueChangedAsObservable ().Subscribe (a => {
+			_toggleContents.OnValueChangedAsObservable ().Subscribe (isOn => {
 				// The sound plays only when the toggle turns on, not when the group turns it off.
-				if(a)
+				if(isOn)
 					SoundManager.PlaySE("Select");
 			});
 		}

@@ -47,12 +47,12 @@ namespace JALRERA.Hostesses
             gameObject.UpdateAsObservable()
                 .Select(_ => _toggleGroup.AnyTogglesOn() && _rows.Count > 0)
                 .DistinctUntilChanged()
-                .Subscribe(a =>
+                .Subscribe(isSelected =>
                     {
                         if (IsShown)
                         {
-                            _btnEnter.interactable = a;
-                            _txtEnterTitle.color = a ? Color.white : Color.gray;
+                            _btnEnter.interactable = isSelected;
+                            _txtEnterTitle.color = isSelected ? Color.white : Color.gray;
                         }
                     });
 

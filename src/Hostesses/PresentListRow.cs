@@ -27,9 +27,9 @@ namespace JALRERA.Hostesses
         {
             // UniRx reports the current value on subscribe, so a toggle that is already on at
             // Start also plays the sound.
-            _toggleContents.OnValueChangedAsObservable().Subscribe(a =>
+            _toggleContents.OnValueChangedAsObservable().Subscribe(isOn =>
             {
-                if (a)
+                if (isOn)
                 {
                     SoundManager.PlaySE("Select");
                 }

@@ -64,7 +64,7 @@ namespace JALRERA.Hostesses
 			_workingsCondition.gameObject.SetActive (isGacha == false);
 
 			if (isGacha) {
-				var isOn = false;
+				var isLevelUp = false;
 				if (charactersRow.CurrentLevel () == 1) {
 					_animatorNewGet.gameObject.SetActive (true);
 				} else if (charactersRow.CurrentLevel () > 1) {
@@ -75,12 +75,12 @@ namespace JALRERA.Hostesses
 						Renderer renderer = ps.GetComponent<Renderer> ();
 						renderer.material.shader = Shader.Find(renderer.material.shader.name);
 					});
-					isOn = true;
+					isLevelUp = true;
 				}
 				// Only the level-up case turns the level and bonus text yellow; a first get leaves
 				// them white.
-				_txtLevelValue.color = isOn ? Color.yellow : Color.white;
-				_txtBonusValue.color = isOn ? Color.yellow : Color.white;
+				_txtLevelValue.color = isLevelUp ? Color.yellow : Color.white;
+				_txtBonusValue.color = isLevelUp ? Color.yellow : Color.white;
 			} else {
 				_workingsCondition.CharactersRow = charactersRow;
 			}

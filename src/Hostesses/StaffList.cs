@@ -57,14 +57,14 @@ namespace JALRERA.Hostesses
 
 		protected override void ContentsUpdate()
 		{
-			var DataRows = StaffSort.DataSort ();
+			var sortedRows = StaffSort.DataSort ();
 			Rows.ForEach (row => {
 				var index = Rows.IndexOf (row);
 				// The filter can return fewer rows than exist: with 30 rows and 12 results, rows
 				// 12 to 29 are hidden.
-				if (DataRows.Count > index) {
+				if (sortedRows.Count > index) {
 					row.gameObject.SetActive (true);
-					row.ContentsUpdate (DataRows [index]);
+					row.ContentsUpdate (sortedRows [index]);
 				} else {
 					row.gameObject.SetActive (false);
 				}

@@ -131,8 +131,8 @@ namespace JALRERA.Hostesses
 						// This is the ratio of timeLimit to the job's Minute. For example,
 						// timeLimit 15 with Minute 60 gives 0.25, so the gauge's anchorMax.x
 						// becomes 0.75; it reaches 0 as the ratio reaches 1.
-						float maxtime = nowtime / this._workings.Work().Minute;
-						this._imgWorkGauge.rectTransform.anchorMax = new Vector2 (1.0f - maxtime, 1.0f);
+						float remainingRatio = nowtime / this._workings.Work().Minute;
+						this._imgWorkGauge.rectTransform.anchorMax = new Vector2 (1.0f - remainingRatio, 1.0f);
 					}
 				});
 		}

@@ -28,9 +28,9 @@ namespace JALRERA.Hostesses
 
 			Works.Rows().ForEach (worksRow =>
 			{
-				var _row = ContentChildren<WorkingsListRow>.Create();
-				_row.ContentsUpdate(charactersRow ,worksRow ,DispatchWorker);
-				_row.SetParent(this._rectContentsParent);
+				var row = ContentChildren<WorkingsListRow>.Create();
+				row.ContentsUpdate(charactersRow ,worksRow ,DispatchWorker);
+				row.SetParent(this._rectContentsParent);
 			});
 		}
 

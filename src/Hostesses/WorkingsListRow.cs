@@ -53,10 +53,10 @@ namespace JALRERA.Hostesses
 			// Ignores clicks until ContentsUpdate has set both rows.
 			this._btnWorkings.OnClickAsObservable().Where(_ => this._charactersRow != null && this._worksRow != null).Subscribe (_ => {
 				SoundManager.PlaySE("OK" , 0.0f);
-				var _dispatching = WorkingsDetail.ShowContents();
+				var detail = WorkingsDetail.ShowContents();
 				// The detail panel calls this only from its Yes button, after the work is
 				// dispatched.
-				_dispatching.ContentsUpdate(this._charactersRow, this._worksRow,()=> {
+				detail.ContentsUpdate(this._charactersRow, this._worksRow,()=> {
 					if (this._onCompletion != null) this._onCompletion();
 				});
 			});

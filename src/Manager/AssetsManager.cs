@@ -91,12 +91,12 @@ namespace JALRERA.Manager
 		    	if (asset != null && string.IsNullOrEmpty(error)) 
 		    	{
 			    	// No Contains check is done here, unlike in the synchronous overload.
-			    	var productRequest = asset.m_AssetBundle.LoadAssetAsync<T>(filePath);
-			        while (!productRequest.isDone) 
+			    	var bundleRequest = asset.m_AssetBundle.LoadAssetAsync<T>(filePath);
+			        while (!bundleRequest.isDone) 
 			        {
 			            yield return null;
 			        }
-			        loadingCompletion ((T)productRequest.asset);
+			        loadingCompletion ((T)bundleRequest.asset);
 		    	}
 			}
 			else
@@ -133,14 +133,14 @@ namespace JALRERA.Manager
 				}
 		    	if (asset != null && string.IsNullOrEmpty(error)) 
 		    	{
-			    	var productRequest = asset.m_AssetBundle.LoadAllAssetsAsync<T>();
-			        while (!productRequest.isDone) 
+			    	var bundleRequest = asset.m_AssetBundle.LoadAllAssetsAsync<T>();
+			        while (!bundleRequest.isDone) 
 			        {
 			            yield return null;
 			        }
 			        // allAssets is a UnityEngine.Object array; OfType keeps only the assets of
 			        // type T.
-			        loadingCompletion (productRequest.allAssets.OfType<T>().ToList());
+			        loadingCompletion (bundleRequest.allAssets.OfType<T>().ToList());
 		    	}
 			}
 			else

@@ -574,19 +574,19 @@ namespace JALRERA.Manager
 		public static void SendMail(string subjects = "")
 		{
 			string lineEnd = "\n";
-			string body = "---------以下の内容はそのままで---------" + lineEnd;
+			string notice = "---------以下の内容はそのままで---------" + lineEnd;
 			string subject = AppData.APP_NAME_FULL + " : " + subjects;
 			string os = SystemInfo.operatingSystem;
 			string model = SystemInfo.deviceModel;
-			string header = lineEnd + lineEnd + body + lineEnd;
-			header += "Device   : " + model + lineEnd;
-			header += "OS       : " + os + lineEnd;
-			header += "Ver      : " + AppData.BUNDLE_VERSION + lineEnd;
-			header += "Language : " + Application.systemLanguage.ToString() + lineEnd;
+			string body = lineEnd + lineEnd + notice + lineEnd;
+			body += "Device   : " + model + lineEnd;
+			body += "OS       : " + os + lineEnd;
+			body += "Ver      : " + AppData.BUNDLE_VERSION + lineEnd;
+			body += "Language : " + Application.systemLanguage.ToString() + lineEnd;
 			// Escaping keeps spaces, line breaks and Japanese text intact inside the mailto URI.
-			header = System.Uri.EscapeDataString(header);
+			body = System.Uri.EscapeDataString(body);
 			subject = System.Uri.EscapeDataString(subject);
-			Application.OpenURL("mailto:" + AppData.MAIL_SUPPORT + "?subject=" + subject + "&body=" + header);
+			Application.OpenURL("mailto:" + AppData.MAIL_SUPPORT + "?subject=" + subject + "&body=" + body);
 		}
 
 		/// <summary>

@@ -446,8 +446,8 @@ namespace JALRERA.Manager
 		private IEnumerator _fadeInOutAnimation(bool isFadeOut) {
 			// 画像を表示していない場合のみアニメーションを変更する
 			if (_blackFadePanel.gameObject.activeSelf == false) {
-				_emTransitions.ForEach ((transiton) => {
-					transiton.Play ();
+				_emTransitions.ForEach ((transition) => {
+					transition.Play ();
 				});
 				// Waits until OnTransitionComplete flips the flag away from isFadeOut.
 				while (_isCloseScene == isFadeOut) {

@@ -384,14 +384,14 @@ namespace JALRERA.Slot
                 _txtDebug.text = string.Empty;
 
                 // AUTO PLAY UI
-                _toggleAutoPlay.OnValueChangedAsObservable().Subscribe((a) =>
+                _toggleAutoPlay.OnValueChangedAsObservable().Subscribe((isOn) =>
                 {
                     // Debug auto-play only takes effect once the sub tutorial is complete, and the
                     // Auto button is disabled while it is on.
                     if (Manager.TutorialManager.IsSubCompleted())
                     {
-                        _btnAuto.interactable = !a;
-                        _isAutoPlay = a;
+                        _btnAuto.interactable = !isOn;
+                        _isAutoPlay = isOn;
                     }
                 });
             }

@@ -115,12 +115,12 @@ namespace JALRERA.Slot
                 {
                     if (_slotReelScroll.RollPosition.y % -_slotReelScroll.ItemHeight != 0)
                     {
-                        float mod = _slotReelScroll.RollPosition.y;
+                        float snappedY = _slotReelScroll.RollPosition.y;
                         // Snaps forward to the next item boundary. C#'s remainder keeps the
-                        // dividend's sign, so y = -250 with ItemHeight 100 gives -50, and mod
+                        // dividend's sign, so y = -250 with ItemHeight 100 gives -50, and snappedY
                         // becomes -250 - (100 - 50) = -300.
-                        mod -= _slotReelScroll.ItemHeight + mod % -_slotReelScroll.ItemHeight;
-                        _slotReelScroll.RollPosition = Vector3.up * mod;
+                        snappedY -= _slotReelScroll.ItemHeight + snappedY % -_slotReelScroll.ItemHeight;
+                        _slotReelScroll.RollPosition = Vector3.up * snappedY;
                     }
 
                     // 停止
@@ -151,9 +151,9 @@ namespace JALRERA.Slot
             // keeps the value bounded while leaving the wrapped index almost the same.
             if (_slotReelScroll.RollPosition.y < -_slotReelScroll.ItemHeight * (_slotReelScroll.InstantateItemCount * 1000))
             {
-                Vector3 currentAngle = _slotReelScroll.RollPosition;
-                currentAngle.y = 0;
-                _slotReelScroll.RollPosition = currentAngle;
+                Vector3 position = _slotReelScroll.RollPosition;
+                position.y = 0;
+                _slotReelScroll.RollPosition = position;
             }
         }
 

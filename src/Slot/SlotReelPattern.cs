@@ -55,10 +55,10 @@ namespace JALRERA.Slot
         {
             // The file number is the type's absolute value modulo 100, formatted to three digits.
             // A value of 105 gives Pattern005, and 7 gives Pattern007.
-            var index_ = Mathf.Abs((int)type) % 100;
+            var fileNumber = Mathf.Abs((int)type) % 100;
             
             // An empty completion callback is passed, so nothing runs after the load.
-            _imgPattern.LoadingTexture("sprites/patterns", index_.ToString("Pattern000"), () => { });
+            _imgPattern.LoadingTexture("sprites/patterns", fileNumber.ToString("Pattern000"), () => { });
         }
 
         #endregion

@@ -139,8 +139,8 @@ namespace JALRERA.UI
 			return actionSheetButton;
 		}
 
-		public void HideCancelButton(bool isHidded) {
-			_cancelButton.gameObject.SetActive (!isHidded);
+		public void HideCancelButton(bool isHidden) {
+			_cancelButton.gameObject.SetActive (!isHidden);
 		}
 
 

@@ -43,10 +43,10 @@ namespace JALRERA.UI
 					});
 				this._scrollRect.gameObject.UpdateAsObservable()
 					.Select(_=>_scrollState)
-					.Subscribe(a=>{
+					.Subscribe(state=>{
 						// Checked every frame in EndDrag, so the state returns to Wait once the
 						// fling has stopped.
-						if (a == ScrollState.EndDrag){
+						if (state == ScrollState.EndDrag){
 							if (_scrollRect.velocity.Equals(UnityEngine.Vector2.zero)){
 								_scrollState = ScrollState.Wait;
 							}

@@ -7,15 +7,15 @@ using System.Linq;
 
 namespace JALRERA.UI
 {
-	public class ContentChildren<Type>:UnityEngine.MonoBehaviour 
+	public class ContentChildren<TContent>:UnityEngine.MonoBehaviour 
 	{
 		protected UnityEngine.RectTransform rectTransform;
 
-		public static Type Create (){
+		public static TContent Create (){
 			// For ContentChildren<Dialog>, this loads the prefab named "Dialog" from the prefabs
 			// folder.
-			UnityEngine.GameObject prefab = Manager.AssetsManager.LoadingAsset<UnityEngine.GameObject> ("prefabs", typeof(Type).Name);
-			return UnityEngine.Object.Instantiate (prefab).GetComponent<Type>();
+			UnityEngine.GameObject prefab = Manager.AssetsManager.LoadingAsset<UnityEngine.GameObject> ("prefabs", typeof(TContent).Name);
+			return UnityEngine.Object.Instantiate (prefab).GetComponent<TContent>();
 		}
 
 		protected virtual void Awake ()

@@ -178,8 +178,8 @@ namespace JALRERA.UI
 				this.UpdateAsObservable ()
 					.Select(_=>!string.IsNullOrEmpty(this.inputField.text))
 					.DistinctUntilChanged()
-					.Subscribe(a=>{
-						this.btnYes.interactable = a;
+					.Subscribe(hasText=>{
+						this.btnYes.interactable = hasText;
 					})
 					.AddTo (this.gameObject);
 				break;

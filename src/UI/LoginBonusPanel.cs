@@ -32,25 +32,25 @@ namespace JALRERA.UI
 				// Day numbers come from list position via IndexOf, so each row must appear only
 				// once; with CurrentLoginDay 3, days 1 and 2 are collected, day 3 is current and
 				// later days are neither.
-				int day = this._listBonusRows.IndexOf(row);
-					int time = day + 1; // 表示用の日数
-					this._listBonusRows [day].Data = new LoginBonusData () {
-						Day = time,
-						IsGet = Manager.DataManager.SaveData.CurrentLoginDay > time,
-						IsCurrent = Manager.DataManager.SaveData.CurrentLoginDay == time,
-						ItemID = Hostesses.LoginBonus.GetRow(time).GetItemID()
+				int index = this._listBonusRows.IndexOf(row);
+					int day = index + 1; // 表示用の日数
+					this._listBonusRows [index].Data = new LoginBonusData () {
+						Day = day,
+						IsGet = Manager.DataManager.SaveData.CurrentLoginDay > day,
+						IsCurrent = Manager.DataManager.SaveData.CurrentLoginDay == day,
+						ItemID = Hostesses.LoginBonus.GetRow(day).GetItemID()
 					};
 			});
 			// enable get bonus
 			var bonus = Hostesses.LoginBonus.GetRow(Manager.DataManager.SaveData.CurrentLoginDay);
-			var _itemsRow = Hostesses.Items.GetRow(bonus.ItemID);
+			var itemsRow = Hostesses.Items.GetRow(bonus.ItemID);
 			// The item is granted each time ContentsUpdate runs, before any animation starts.
-			_itemsRow.Add(bonus.Value);
+			itemsRow.Add(bonus.Value);
 			// Find returns null when no row is current, for example with a login day of 0 or one
 			// past the last row, and the call then throws.
 			this._listBonusRows.Find (row => row.Data.IsCurrent).PlayGetAnimation (()=>{
 				Manager.SystemManager.CallWaitForSeconds(0.5f,()=>{
-					Dialog.Create (DialogStyle.OK, string.Format("<size=56>「{0} <size=44>× {1}</size>」\n獲得しました！</size>", _itemsRow.Name, bonus.Value.Numbers()), _=>Dismiss()).Show();
+					Dialog.Create (DialogStyle.OK, string.Format("<size=56>「{0} <size=44>× {1}</size>」\n獲得しました！</size>", itemsRow.Name, bonus.Value.Numbers()), _=>Dismiss()).Show();
 				});
 			});
 

@@ -51,7 +51,7 @@ namespace JALRERA.Utility
 			// Shuffles by fresh GUID keys and takes the last element; an empty list throws from
 			// Last.
 			return list.
-				OrderBy(index => Guid.NewGuid()).
+				OrderBy(_ => Guid.NewGuid()).
 					ToList<T>().
 						Last<T>();
 		}

@@ -18,8 +18,8 @@ namespace UnityEngine
 
 		public static bool operator ==(Object a, Object b)
 		{
-			bool an = ReferenceEquals(a, null) || a.destroyed, bn = ReferenceEquals(b, null) || b.destroyed;
-			if (an || bn) return an && bn;
+			bool aIsNull = ReferenceEquals(a, null) || a.destroyed, bIsNull = ReferenceEquals(b, null) || b.destroyed;
+			if (aIsNull || bIsNull) return aIsNull && bIsNull;
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
@@ -247,50 +247,50 @@ namespace UnityEngine
 		{
 			foreach (var c in components.Skip(1))
 			{
-				var nc = (Component)Activator.CreateInstance(c.GetType(), true);
-				nc.gameObject = copy;
-				copy.components.Add(nc);
-				map[c] = nc;
+				var componentCopy = (Component)Activator.CreateInstance(c.GetType(), true);
+				componentCopy.gameObject = copy;
+				copy.components.Add(componentCopy);
+				map[c] = componentCopy;
 				// delegates are not serialized: a copy keeps its own initial value
-				foreach (var f in Fields(c.GetType())) if (!typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(nc, f.GetValue(c));
+				foreach (var f in Fields(c.GetType())) if (!typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(componentCopy, f.GetValue(c));
 			}
 			foreach (var ch in transform.children)
 			{
 				var g = ch.gameObject;
-				var cg = new GameObject(g.name);
-				cg._active = g._active;
-				cg.scene = copy.scene;
-				if (ch is RectTransform) cg.AddComponent<RectTransform>();
-				cg.transform.CopyFrom(ch);
-				cg.transform.SetParent(copy.transform, false);
-				map[g] = cg; map[ch] = cg.transform;
-				g.CloneInto(cg, map);
+				var childCopy = new GameObject(g.name);
+				childCopy._active = g._active;
+				childCopy.scene = copy.scene;
+				if (ch is RectTransform) childCopy.AddComponent<RectTransform>();
+				childCopy.transform.CopyFrom(ch);
+				childCopy.transform.SetParent(copy.transform, false);
+				map[g] = childCopy; map[ch] = childCopy.transform;
+				g.CloneInto(childCopy, map);
 			}
 		}
 
 		static void FixReferences(GameObject root, Dictionary<object, object> map)
 		{
-			foreach (var nc in map.Values.OfType<Component>().Where(c => !(c is Transform)))
+			foreach (var componentCopy in map.Values.OfType<Component>().Where(c => !(c is Transform)))
 			{
-				foreach (var f in Fields(nc.GetType()))
+				foreach (var f in Fields(componentCopy.GetType()))
 				{
-					var v = f.GetValue(nc);
+					var v = f.GetValue(componentCopy);
 					if (v == null) continue;
-					if (map.TryGetValue(v, out var nv)) f.SetValue(nc, nv);
+					if (map.TryGetValue(v, out var valueCopy)) f.SetValue(componentCopy, valueCopy);
 					else if (v is IList list && !(v is string))
 					{
 						var elem = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
 						if (elem == null || !typeof(Object).IsAssignableFrom(elem)) continue;
-						IList nl = f.FieldType.IsArray ? (IList)Array.CreateInstance(elem, list.Count) : (IList)Activator.CreateInstance(f.FieldType);
+						IList listCopy = f.FieldType.IsArray ? (IList)Array.CreateInstance(elem, list.Count) : (IList)Activator.CreateInstance(f.FieldType);
 						for (int i = 0; i < list.Count; i++)
 						{
 							var e = list[i];
-							var ne = e != null && map.TryGetValue(e, out var m) ? m : e;
-							if (f.FieldType.IsArray) nl[i] = ne; else nl.Add(ne);
+							var elementCopy = e != null && map.TryGetValue(e, out var m) ? m : e;
+							if (f.FieldType.IsArray) listCopy[i] = elementCopy; else listCopy.Add(elementCopy);
 						}
-						f.SetValue(nc, nl);
+						f.SetValue(componentCopy, listCopy);
 					}
-					else if (v is Events.UnityEventBase ev) f.SetValue(nc, ev.CopyPersistent(map));
+					else if (v is Events.UnityEventBase ev) f.SetValue(componentCopy, ev.CopyPersistent(map));
 				}
 			}
 		}

@@ -59,14 +59,14 @@ namespace JALRERA.Hostesses.Talk
                 SystemManager.CallWaitForSeconds(1f, () =>
                 {
                     //  広告メッセージを表示するか否か、判定する。
-                    bool IsAdMessage = SystemManager.CanIntersMovieAdStart;
+                    bool isAdMessage = SystemManager.CanIntersMovieAdStart;
                     // The flag read just above chooses both the message row and, after the message
                     // closes, whether the ad runs, so the two cannot disagree.
-                    _messageWindow.Show(CharacterMessage.GetRow("CabaretClubTalk", IsAdMessage ? "Adsense" : "Finish"), () =>
+                    _messageWindow.Show(CharacterMessage.GetRow("CabaretClubTalk", isAdMessage ? "Adsense" : "Finish"), () =>
                     {
                         JALRERA.Manager.UIManager.PerticleCamera.enabled = true;
 
-                        if (IsAdMessage)
+                        if (isAdMessage)
                         {
                             SystemManager.AdfurikunMovieInterstitialAdStart((status) =>
                             {

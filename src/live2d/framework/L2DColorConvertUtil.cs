@@ -20,47 +20,47 @@ namespace live2d.framework
         /// <returns>Hsl matrix</returns>
         public static L2DMatrix44 CreateHslMatrix(float hue, float sat, float light)
         {
-            Vector3 v = new Vector3(1, 1, 1);
-            Vector3 w = new Vector3(1, 1, 1);
-            w.Normalize();
+            Vector3 greyAxis = new Vector3(1, 1, 1);
+            Vector3 unitGreyAxis = new Vector3(1, 1, 1);
+            unitGreyAxis.Normalize();
 
-            L2DMatrix44 r = new L2DMatrix44();
-            r.multRotate(hue, w);
+            L2DMatrix44 matrix = new L2DMatrix44();
+            matrix.multRotate(hue, unitGreyAxis);
 
-            Vector3 u = new Vector3(1, 0, 0);
-            Vector3 s = Vector3.Cross(v, u);
-            s.Normalize();
+            Vector3 redAxis = new Vector3(1, 0, 0);
+            Vector3 tiltAxis = Vector3.Cross(greyAxis, redAxis);
+            tiltAxis.Normalize();
             // Vector3.Angle gives about 54.74 degrees between (1,1,1) and (1,0,0). The value is
             // converted to radians here and back to degrees below, so the rotations are -54.74 and
-            // +54.74 degrees about s, which is (0,1,-1) normalised.
-            float cos = -Vector3.Angle(v, u) / 180.0f * (float)Math.PI;
+            // +54.74 degrees about tiltAxis, which is (0,1,-1) normalised.
+            float tiltAngle = -Vector3.Angle(greyAxis, redAxis) / 180.0f * (float)Math.PI;
 
             float scale;
             // Either sign shrinks saturation: sat 30 and sat -30 both give a scale of 0.7.
             if (sat > 0) scale = 1 - (0.01f * sat);
             else scale = 1 + (0.01f * sat);
 
-            r.multRotate(cos * 180.0f / (float)Math.PI, s);
-            r.multScale(1, scale, scale);
-            r.multRotate(-cos * 180.0f / (float)Math.PI, s);
+            matrix.multRotate(tiltAngle * 180.0f / (float)Math.PI, tiltAxis);
+            matrix.multScale(1, scale, scale);
+            matrix.multRotate(-tiltAngle * 180.0f / (float)Math.PI, tiltAxis);
 
-            float vv = light * 0.01f;
-            if (vv > 0)
+            float lightRate = light * 0.01f;
+            if (lightRate > 0)
             {
-                float l = 1 - vv;
-                // Light 40 gives l 0.6, applied between the two translations. Light -40 also gives
+                float lightScale = 1 - lightRate;
+                // Light 40 gives 0.6, applied between the two translations. Light -40 also gives
                 // 0.6, but scales with no translation.
-                r.multTranslate(1, 1, 1); 
-                r.multScale(l, l, l); 
-                r.multTranslate(-1, -1, -1);
+                matrix.multTranslate(1, 1, 1); 
+                matrix.multScale(lightScale, lightScale, lightScale); 
+                matrix.multTranslate(-1, -1, -1);
             }
             else
             {
-                float l = 1 + vv;
-                r.multScale(l, l, l); 
+                float lightScale = 1 + lightRate;
+                matrix.multScale(lightScale, lightScale, lightScale); 
             }
 
-            return r;
+            return matrix;
         }
     }
 }
