@@ -136,7 +136,7 @@ public class Host
 	object Value(Component owner, Type type, string name, string key, List<Type> path)
 	{
 		string prefab = Lookup("prefabFields", key);
-		if (prefab != null) return type == typeof(GameObject) ? (object)Prefab(prefab) : Prefab(prefab).GetComponent(type);
+		if (prefab != null) return type == typeof(GameObject) ? Prefab(prefab) : Prefab(prefab).GetComponent(type);
 		if (_layout["self"].ContainsKey(key)) return owner.transform;
 		if (type == typeof(Texture) || type == typeof(Texture2D) || type == typeof(Sprite)) return Load(name, type);
 		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) || type.IsArray)

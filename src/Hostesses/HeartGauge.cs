@@ -169,12 +169,12 @@ namespace JALRERA.Hostesses
 					// next 200, so the percent is 0.75.
 					int betweenPoint = _currentCastData.Point - (prevScenarioLevel != null ? prevScenarioLevel.Point : 0);
 					int nextPoint = _currentCastData.ScenarioLevelsRow().Point - (prevScenarioLevel != null ? prevScenarioLevel.Point : 0);
-					float percentPoint = (float)betweenPoint / (float)nextPoint;
+					float percentPoint = (float)betweenPoint / nextPoint;
 					SetGaugeValues(true, percentPoint);
 
 					int betweenLove = _currentCastData.Love - (prevScenarioLevel != null ? prevScenarioLevel.Love : 0);
 					int nextLove = _currentCastData.ScenarioLevelsRow().Love - (prevScenarioLevel != null ? prevScenarioLevel.Love : 0);
-					float percentLove = (float)betweenLove / (float)nextLove;
+					float percentLove = (float)betweenLove / nextLove;
 					SetGaugeValues(false, percentLove);
 				}
 					
@@ -270,12 +270,12 @@ namespace JALRERA.Hostesses
 						{
 							_isPointGaugeAnimated = true;
 							float shownPoint = currentPoint + betweenPoint * ((float)timeCount / 60);
-							percent = (float)(shownPoint / nextPoint);
+							percent = shownPoint / nextPoint;
 						}
 						else
 						{
 							_isPointGaugeAnimated = false;
-							percent = (float)(currentPoint + betweenPoint) / (float)nextPoint;
+							percent = (float)(currentPoint + betweenPoint) / nextPoint;
 
 							// Full is raised only when the final value reaches the threshold;
 							// otherwise any leftover Full trigger is cleared.
@@ -342,12 +342,12 @@ namespace JALRERA.Hostesses
 						{
 							_isLoveGaugeAnimated = true;
 							float shownLove = currentLove + betweenLove * ((float)timeCount / 60);
-							percent = (float)(shownLove / nextLove);
+							percent = shownLove / nextLove;
 						}
 						else
 						{
 							_isLoveGaugeAnimated = false;
-							percent = (float)(currentLove + betweenLove) / (float)nextLove;
+							percent = (float)(currentLove + betweenLove) / nextLove;
 
 							if (1f <= percent)
 							{

@@ -463,8 +463,7 @@ namespace JALRERA.Hostesses
             // Keeps the items flagged for sale in the shop.
             return Rows().FindAll(row =>
             {
-                bool trueOrFalse = true;
-                return row.ShopEnable == trueOrFalse;
+                return row.ShopEnable;
             });
         }
 
@@ -829,8 +828,7 @@ namespace JALRERA.Hostesses
             // flag per chapter, counting chapters from 1, so chapter 2 reads Releases[1]. Every
             // row's Releases list must therefore reach the current chapter.
             return Rows().FindAll(row => {
-                bool trueOrFalse = true;
-                return row.Releases[Casts.CurrentData().ScenarioLevelsRow().Chapter-1] == trueOrFalse;
+                return row.Releases[Casts.CurrentData().ScenarioLevelsRow().Chapter-1];
             });
         }
     }

@@ -159,7 +159,7 @@ namespace JALRERA.Hostesses
             _bannerParents.RemoveChildrens();
 
             SystemManager.NetworkConnection(AppData.URL_JSON_SQBANNERS,
-                new Action<WWW>(www =>
+                www =>
                 {
                     // Expects a JSON array of objects; each object is handed to its own banner
                     // instance as BannerData.
@@ -177,9 +177,9 @@ namespace JALRERA.Hostesses
                             banner.SetParent(_bannerParents.transform);
                         }
                     }
-                }),
+                },
                 true,
-                new Action(() =>
+                () =>
                 {
                     // All three failure callbacks show the same banner error dialog with an empty
                     // close action.
@@ -187,21 +187,21 @@ namespace JALRERA.Hostesses
                     {
 
                     });
-                }),
-                new Action<WWW>(fail =>
+                },
+                fail =>
                 {
                     SystemManager.ShowNetWorkErrorDialog("バナーの取得に失敗しました。", () =>
                     {
 
                     });
-                }),
-                new Action(() =>
+                },
+                () =>
                 {
                     SystemManager.ShowNetWorkErrorDialog("バナーの取得に失敗しました。", () =>
                     {
 
                     });
-                }));
+                });
         }
     }
 }

@@ -125,8 +125,7 @@ namespace JALRERA.Hostesses
 
 			// Off keeps only released rows; On keeps all of them.
 			var filterRows = Characters.Rows ().FindAll (row => {
-				var isRelease = true;
-				return (hidden == ReleaseHidden.Off) ? (row.IsRelease() == isRelease) : true;
+				return (hidden == ReleaseHidden.Off) ? row.IsRelease() : true;
 			});
 
 			var isASC = order == SortOrder.ASC;

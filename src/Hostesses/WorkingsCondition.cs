@@ -127,11 +127,10 @@ namespace JALRERA.Hostesses
 
 						this._txtWorkTime.text = timeLimit.Times ();
 
-						float nowtime = (float)timeLimit;
 						// This is the ratio of timeLimit to the job's Minute. For example,
 						// timeLimit 15 with Minute 60 gives 0.25, so the gauge's anchorMax.x
 						// becomes 0.75; it reaches 0 as the ratio reaches 1.
-						float remainingRatio = nowtime / this._workings.Work().Minute;
+						float remainingRatio = (float)timeLimit / this._workings.Work().Minute;
 						this._imgWorkGauge.rectTransform.anchorMax = new Vector2 (1.0f - remainingRatio, 1.0f);
 					}
 				});

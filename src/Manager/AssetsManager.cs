@@ -45,7 +45,7 @@ namespace JALRERA.Manager
 		    	// lacks this path.
 		    	if (asset != null && string.IsNullOrEmpty(error) && asset.m_AssetBundle.Contains(filePath)) 
 		    	{
-					return (T)asset.m_AssetBundle.LoadAsset<T>(filePath);
+					return asset.m_AssetBundle.LoadAsset<T>(filePath);
 		    	}
 			}
 			return Resources.Load<T>(assetBundleName + '/' + filePath);
@@ -79,7 +79,7 @@ namespace JALRERA.Manager
 			if(SingletonMonoBehaviour<AssetBundleManager>.Instance != null)
 			{
 				string error = string.Empty;
-				var asset = (null as LoadedAssetBundle);
+				LoadedAssetBundle asset = null;
 		    	// Polls once per frame until the bundle is reported loaded, with no limit on how
 		    	// long it waits.
 		    	while(asset == null)
@@ -125,7 +125,7 @@ namespace JALRERA.Manager
 			if(SingletonMonoBehaviour<AssetBundleManager>.Instance != null)
 			{
 				string error = string.Empty;
-				var asset = (null as LoadedAssetBundle);
+				LoadedAssetBundle asset = null;
 		    	while(asset == null)
 		    	{
 			    	asset = AssetBundleManager.GetLoadedAssetBundle (assetBundleName, out error);

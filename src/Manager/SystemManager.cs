@@ -90,9 +90,6 @@ namespace JALRERA.Manager
 		public static ADFMovieInterstitalDelegate ADFMovieInterstitialCompletion;
 		public delegate void ADFMovieDelegate(AdfurikunMovieRewardUtility.ADF_MovieStatus status);
 		public static ADFMovieDelegate ADFMovieCompletion;
-		private static System.Action<string> agd = null;
-		private static System.Action agf = null;
-		private static System.Action agg = null;
 
 		void Start()
 		{

@@ -179,8 +179,7 @@ namespace JALRERA.Manager
 				enabledButtons = GameObject.FindObjectsOfType<Button> ()
 				                           .ToList ()
 				                           .FindAll ((button) => {
-					bool flg = true;
-					return button.enabled == flg;
+					return button.enabled;
 				});
 				// FindObjectsOfType returns only active objects, so buttons on inactive objects
 				// are neither recorded nor disabled. The target's own button stays enabled; if the
@@ -201,8 +200,8 @@ namespace JALRERA.Manager
 
 			// Only Top keeps the arrow above the highlight and upright. Any other Position puts it
 			// below and flips it vertically, and Right also mirrors it horizontally.
-			bool isTop = position == Position.Top ? true : false;
-			bool isRight = position == Position.Right ? true : false;
+			bool isTop = position == Position.Top;
+			bool isRight = position == Position.Right;
 			Vector3 localPosition = SingletonMonoBehaviour<UIManager>.instance._imgHandArrow.transform.localPosition;
 			SingletonMonoBehaviour<UIManager>.instance._imgHandArrow.transform.localScale = new Vector3 (isRight ? -1 : 1, isTop ? 1 : -1, 1);
 			// Example: with Position.Top, a 100-unit-tall highlight and an 80-unit-tall arrow move

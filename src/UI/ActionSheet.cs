@@ -103,7 +103,7 @@ namespace JALRERA.UI
 			this.EnableSetChildrens<ActionSheetButton>(false);
 
 			// もし表示中のアニメーションがあったらとめておく
-			if ((bool)_actionSheetFrame.GetComponent<iTween> ()) {
+			if (_actionSheetFrame.GetComponent<iTween> ()) {
 				// Stopping a running show tween keeps it from fighting the dismiss tween.
 				_actionSheetFrame.GetComponent<iTween> ().enabled = false;
 			}

@@ -93,7 +93,7 @@ namespace JALRERA.Utility
 			image.enabled = false;
 			client.OnDone = (www)=>
 			{
-				image.texture = (Texture)www.texture;
+				image.texture = www.texture;
 				image.enabled = true;
 				if(completion != null)
 				{
@@ -107,7 +107,7 @@ namespace JALRERA.Utility
 		{
 			var texture = obj as Texture2D;
 			// Uses the whole texture as the sprite rect, with a centred pivot.
-			image.sprite = Sprite.Create((obj as Texture2D), new Rect(0,0,texture.width, texture.height), new Vector2(0.5f,0.5f));
+			image.sprite = Sprite.Create(texture, new Rect(0,0,texture.width, texture.height), new Vector2(0.5f,0.5f));
 		}
 
 		public static void RemoveChildrens(this RectTransform rt)

@@ -281,7 +281,7 @@ namespace UnityEngine
 					{
 						var elem = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
 						if (elem == null || !typeof(Object).IsAssignableFrom(elem)) continue;
-						IList listCopy = f.FieldType.IsArray ? (IList)Array.CreateInstance(elem, list.Count) : (IList)Activator.CreateInstance(f.FieldType);
+						IList listCopy = f.FieldType.IsArray ? Array.CreateInstance(elem, list.Count) : (IList)Activator.CreateInstance(f.FieldType);
 						for (int i = 0; i < list.Count; i++)
 						{
 							var e = list[i];
