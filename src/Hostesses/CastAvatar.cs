@@ -109,9 +109,9 @@ namespace JALRERA.Hostesses
                     row.ContentsUpdate(_castsRow, avatar);
 
                     row.ToggleGroup = _toggleGroups[(int)type];
-                    // Type value 0 (Dress) goes to the dress list; any other type goes to the
+                    // Dress goes to the dress list; any other type goes to the
                     // accessory list.
-                    row.SetParent((int)type == 0 ? _rectDressParent : _rectAccessoryParent);
+                    row.SetParent(type == AvatarType.Dress ? _rectDressParent : _rectAccessoryParent);
                 });
             });
         }

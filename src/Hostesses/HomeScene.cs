@@ -99,8 +99,8 @@ namespace JALRERA.Hostesses
             DataManager.SaveData.ProvideDailyBonus(onReward => 
             {
                 // The daily panel shows only when a reward was granted and the ticket count in
-                // save data is below 3. Otherwise the chain continues immediately.
-                if (onReward && 3 > DataManager.SaveData.CabaretClubTicket)
+                // save data is not full. Otherwise the chain continues immediately.
+                if (onReward && SaveData.MaxCabaretClubTicket > DataManager.SaveData.CabaretClubTicket)
                 {
                     TweenBaseObject<DailyBonusPanel>.ShowContents().OnCloseComplete += onComplete;
                 }

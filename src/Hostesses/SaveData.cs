@@ -42,7 +42,7 @@ namespace JALRERA.Hostesses
 		public string Name { get; set; } = string.Empty;
 		public TutorialIndex TutorialIndex { get; set; }
 		public TutorialSubIndex TutorialSubIndex { get; set; }
-		public int CabaretClubTicket { get; set; } = 3;
+		public int CabaretClubTicket { get; set; } = MaxCabaretClubTicket;
 		public string CurrentCastID { get; set; } = "ID_1";
 		public Dictionary<string, int> HoldItems { get; set; } = new Dictionary<string, int>();
 		public Dictionary<string, int> HoldPresents { get; set; } = new Dictionary<string, int>();

@@ -80,7 +80,7 @@ namespace JALRERA.Hostesses
                 .OnClickAsObservable()
                 .Subscribe(_ =>
                 {
-                    this._toggleBanners[1].isOn = true;
+                    this._toggleBanners[(int)ShopType.Avatar].isOn = true;
                 });
             //  ~  メッセージタブ ~
             this._toggleBanners

@@ -94,9 +94,9 @@ namespace JALRERA.Hostesses
 				{
 					SoundManager.PlaySE("Select");
 					_toggleHidden.GetComponent<Image>().sprite = _toggleImages[isOn ? 1 : 0];
-					// Turning the toggle on stores 0 (ReleaseHidden.Off), the value that makes
+					// Turning the toggle on stores ReleaseHidden.Off, the value that makes
 					// DataSort drop unreleased members; OrderUpdate reads it back the same way.
-					PlayerPrefs.SetInt("ReleaseHidden", isOn ? 0 : 1);
+					PlayerPrefs.SetInt("ReleaseHidden", (int)(isOn ? ReleaseHidden.Off : ReleaseHidden.On));
 				}
 			});
 		}
@@ -105,9 +105,9 @@ namespace JALRERA.Hostesses
 		{
 			// With nothing saved, all three read 0: ascending, by Rare, with unreleased members
 			// hidden.
-			SortOrder order = (SortOrder)PlayerPrefs.GetInt ("SortOrder", 0);
-			SortOption option = (SortOption)PlayerPrefs.GetInt ("SortOption", 0);
-			ReleaseHidden hidden = (ReleaseHidden)PlayerPrefs.GetInt ("ReleaseHidden", 0);
+			SortOrder order = (SortOrder)PlayerPrefs.GetInt ("SortOrder", (int)SortOrder.ASC);
+			SortOption option = (SortOption)PlayerPrefs.GetInt ("SortOption", (int)SortOption.Rare);
+			ReleaseHidden hidden = (ReleaseHidden)PlayerPrefs.GetInt ("ReleaseHidden", (int)ReleaseHidden.Off);
 
 			_toggleOrders [(int)order].isOn = true;
 			_toggleOrders [(int)order].interactable = false;
@@ -119,9 +119,9 @@ namespace JALRERA.Hostesses
 
 		public static List<CharactersRow> DataSort()
 		{
-			SortOrder order = (SortOrder)PlayerPrefs.GetInt ("SortOrder", 0);
-			SortOption option = (SortOption)PlayerPrefs.GetInt ("SortOption", 0);
-			ReleaseHidden hidden = (ReleaseHidden)PlayerPrefs.GetInt ("ReleaseHidden", 0);
+			SortOrder order = (SortOrder)PlayerPrefs.GetInt ("SortOrder", (int)SortOrder.ASC);
+			SortOption option = (SortOption)PlayerPrefs.GetInt ("SortOption", (int)SortOption.Rare);
+			ReleaseHidden hidden = (ReleaseHidden)PlayerPrefs.GetInt ("ReleaseHidden", (int)ReleaseHidden.Off);
 
 			// Off keeps only released rows; On keeps all of them.
 			var filterRows = Characters.Rows ().FindAll (row => {

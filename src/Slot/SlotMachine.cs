@@ -777,9 +777,9 @@ namespace JALRERA.Slot
 
             // 演出用パネルの発光
             _animerorText.ResetTrigger("Normal");
-            // ResetTrigger clears a pending Normal trigger. A pattern whose underlying value is 0
+            // ResetTrigger clears a pending Normal trigger. The Empty pattern
             // fires nothing new, and any other pattern fires the trigger named after it.
-            if ((int)_lotteryPattern != 0)
+            if (_lotteryPattern != SlotReelPatternType.Empty)
             {
                 _animerorText.SetTrigger(_lotteryPattern.ToString("G"));
             }
